@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds a renderer and a transform reference, both hidden from the Inspector.
+/// </summary>
+public class T4MBillBObjSC : MonoBehaviour {
+	[HideInInspector]
+	public Renderer Render;
+	[HideInInspector]
+	public Transform Transf;
+}

@@ -1,0 +1,200 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Spawns random obstacles in 100-unit blocks ahead of the bike, recycles those left behind, and
+/// moves the two ground tiles along.
+/// </summary>
+public class Wrapper : MonoBehaviour
+{
+	public static Wrapper self;
+	public static List<cObject> list;
+	public GameObject ground1;
+	public GameObject ground2;
+	public static bool spawnRandomStuff = false;
+	private int frameCount;
+	public static string[] sources = new string[] { "ramp", "tube", "gapramp", "crate", "cratelong", "steelbar", "steelbarlong" };
+	public static bool last_was_long = false;
+	private float lastBikePos;
+	public static List<float> addedRegions;
+	
+	public Wrapper() { }
+
+	private void Awake()
+	{
+		if (self == null)
+		{
+			self = this;
+		}
+	}
+
+	public static void registerObject(cObject inObject)
+	{
+		if (list == null)
+		{
+			list = new List<cObject>();
+		}
+		list.Add(inObject);
+	}
+
+	private void Start() { }
+
+	/// <summary>
+	/// Culling runs every tenth frame; spawning and ground moves are checked every frame.
+	/// </summary>
+	private void Update()
+	{
+		if (spawnRandomStuff && GamemodeManager.Instance.IsPlaying && !Motorcycle_Controller.Instance.crashed)
+		{
+			if (this.frameCount % 10 == 0 && list != null)
+			{
+				foreach (cObject item in list)
+				{
+					if (!(item != null))
+					{
+						continue;
+					}
+					// Positive delta means the object is behind the bike; more than 100 units
+					// behind marks it for recycling.
+					item.delta = Motorcycle_Controller.Instance.vehiclePos - item.transform.position.x;
+					if (item.delta > 100f)
+					{
+						item.flagged = true;
+					}
+				}
+				// Walks backwards so RemoveAt does not shift entries still to be visited;
+				// destroyed (null) entries are dropped too.
+				for (int i = list.Count - 1; i > -1; i--)
+				{
+					cObject cObject = list[i];
+					if (cObject != null)
+					{
+						if (!cObject.flagged)
+						{
+							continue;
+						}
+						PoolManager.killGameObject(cObject.gameObject, false);
+					}
+					list.RemoveAt(i);
+				}
+			}
+			if (spawnRandomStuff)
+			{
+				float vehiclePos = Motorcycle_Controller.Instance.vehiclePos;
+				float num = vehiclePos % 100f;
+				float num2 = this.lastBikePos % 100f;
+				// Fires once when the bike crosses 80 within a block, comparing against last
+				// frame. Example: crossing 180 spawns the block at floor(200/100)*100 = 200.
+				if (num > 80f && num2 <= 80f)
+				{
+					float inPos = Mathf.Floor((vehiclePos + 20f) / 100f) * 100f;
+					Wrapper.spawnFrom(inPos);
+				}
+				// Crossing 50 within a block moves the ground.
+				if (num > 50f && num2 <= 50f)
+				{
+					this.updateGround();
+				}
+			}
+			this.lastBikePos = Motorcycle_Controller.Instance.vehiclePos;
+		}
+		this.frameCount++;
+	}
+
+	public void updateGround()
+	{
+		if (spawnRandomStuff)
+		{
+			// Example: bike at 237 gives tiles centred at 250 and 350, so the next block is
+			// already covered.
+			float num = Mathf.Floor(Motorcycle_Controller.Instance.vehiclePos / 100f) * 100f;
+			num += 50f;
+			this.ground1.transform.position = new Vector3(num, 0f, 0f);
+			this.ground2.transform.position = new Vector3(num + 100f, 0f, 0f);
+		}
+	}
+
+	/// <summary>
+	/// Returns every tracked object to the pool and forgets spawned regions, so a new run can spawn
+	/// the same positions again.
+	/// </summary>
+	public static void cleanup()
+	{
+		if (list != null)
+		{
+			for (int i = list.Count - 1; i > -1; i--)
+			{
+				cObject cObject = list[i];
+				if (cObject != null)
+				{
+					cObject.flagged = true;
+					PoolManager.killGameObject(cObject.gameObject, false);
+					list.RemoveAt(i);
+				}
+				else
+				{
+					list.RemoveAt(i);
+				}
+			}
+		}
+		if (Wrapper.addedRegions != null)
+		{
+			Wrapper.addedRegions = null;
+		}
+		if (self != null)
+		{
+			if (self.ground1 != null)
+			{
+				self.ground1.transform.position = new Vector3(50f, 0f, 0f);
+			}
+			if (self.ground2 != null)
+			{
+				self.ground2.transform.position = new Vector3(-50f, 0f, 0f);
+			}
+		}
+	}
+
+	public static void spawnFrom(float inPos)
+	{
+		if (spawnRandomStuff)
+		{
+			if (Wrapper.addedRegions == null)
+			{
+				Wrapper.addedRegions = new List<float>();
+			}
+			// Each block start is spawned only once until cleanup clears the list.
+			if (Wrapper.addedRegions.IndexOf(inPos) == -1)
+			{
+				Wrapper.addedRegions.Add(inPos);
+				if (inPos >= 0f && inPos >= 0f)
+				{
+					// Eight slots 12.5 apart starting 20 into the block, each shifted by an
+					// integer -2 to 1 (int Range excludes the upper bound).
+					for (int i = 0; i < 8; i++)
+					{
+						string text = sources[UnityEngine.Random.Range(0, sources.Length)];
+						// The slot right after a "steelbarlong" stays empty, yet a new type is
+						// still drawn for it.
+						if (!Wrapper.last_was_long)
+						{
+							GameObject gameObject = PoolManager.make(text);
+							float num = UnityEngine.Random.Range(-2, 2);
+							gameObject.transform.position = new Vector3(inPos + i * 12.5f + 20f + num, gameObject.transform.position.y, 0f);
+							gameObject.GetComponent<cObject>().flagged = false;
+							Wrapper.registerObject(gameObject.GetComponent<cObject>());
+						}
+						if (text == "steelbarlong")
+						{
+							Wrapper.last_was_long = true;
+						}
+						else
+						{
+							Wrapper.last_was_long = false;
+						}
+					}
+				}
+			}
+		}
+	}
+}

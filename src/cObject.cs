@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker on spawned obstacles; Wrapper sets delta and flagged to decide recycling.
+/// </summary>
+public class cObject : MonoBehaviour
+{
+	public bool flagged;
+	public float delta;
+
+	public cObject() { }
+
+	private void Awake() { }
+
+	private void Start() { }
+
+	private void Update() { }
+}

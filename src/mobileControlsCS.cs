@@ -1,0 +1,107 @@
+using UnityEngine;
+
+/// <summary>
+/// Scales the on-screen touch controls from a 1024x768 layout to the current screen.
+/// </summary>
+public class mobileControlsCS : MonoBehaviour
+{
+	public GameObject brake;
+	public GameObject throttle;
+	public GameObject left;
+	public GameObject right;
+	public GameObject undo;
+	public GameObject jump;
+	public GameObject exit;
+	private float ratioUndoSize;
+	private float ratioUndoYPos;
+	private float ratioUndoXPos;
+	private float ratioXsize;
+	private float ratioYsize;
+	private float ratioYsizeBrake;
+	private float ratioYposBrake;
+	private float rationXposThrottle;
+	private float rationXposbrake;
+	private float ratioSizeArrows;
+	private float rationYPosArrows;
+	private float rationXPosLeftArrow;
+	private float rationXPosRightArrow;
+	private float ratioYPositionUpArrow;
+	private float ratioXPositionUpArrow;
+	private float ratioYPosThrottle;
+	private const float standardWidthSizebrakeAndThrottle = 110f;
+	private const float standardHeightSizeThrottle = 120f;
+	private const float standardHeightSizebrake = 120f;
+	private const float standardUndoSize = 95f;
+	private const float standardUndoYPos = 670.9f;
+	private const float standardUndoXPos = 908.6f;
+	private const float standardUpArrowYPos = 150f;
+	private const float standardUpArrowXPos = 90f;
+	private const float standardxPosbrake = 878.6f;
+	private const float standardxPosThrottle = 878.6f;
+	private const float standardyPosbrake = 150f;
+	private const float standardyPosThrottle = 20f;
+	private const float standardSizeArrows = 120f;
+	private const float standardxPosLeftArrows = 15f;
+	private const float standardxPosRightArrows = 170f;
+	private const float standardyPosArrows = 22f;
+	public static mobileControlsCS self;
+	
+	public mobileControlsCS() { }
+
+	private void Start()
+	{
+		mobileControlsCS.self = this;
+		mobileControlsCS.self.refresh();
+	}
+
+	public static void clearMe()
+	{
+		if (mobileControlsCS.self != null)
+		{
+			mobileControlsCS.self.gameObject.SetActive(false);
+		}
+	}
+
+	/// <summary>
+	/// Objects are looked up by name, so a missing "brake", "throttle", "left", "right", "undo",
+	/// "jump" or "esc" throws on its GetComponent call below.
+	/// </summary>
+	public void refresh()
+	{
+		brake = GameObject.Find("brake");
+		throttle = GameObject.Find("throttle");
+		left = GameObject.Find("left");
+		right = GameObject.Find("right");
+		undo = GameObject.Find("undo");
+		jump = GameObject.Find("jump");
+		exit = GameObject.Find("esc");
+		// Widths and x positions scale with Screen.width/1024, heights and y with
+		// Screen.height/768. Example: on 2048x1536 the arrows are 240 wide.
+		ratioSizeArrows = Screen.width * 120f / 1024f;
+		rationYPosArrows = Screen.height * 22f / 768f;
+		ratioYposBrake = Screen.height * 150f / 768f;
+		ratioYPositionUpArrow = Screen.height * 150f / 768f;
+		ratioXPositionUpArrow = Screen.width * 90f / 1024f;
+		ratioYPosThrottle = Screen.height * 20f / 768f;
+		// Undo and exit are square, sized from height only, so they keep their shape on wide
+		// screens.
+		ratioUndoSize = Screen.height * 95f / 768f;
+		ratioXsize = Screen.width * 110f / 1024f;
+		ratioYsize = Screen.height * 120f / 768f;
+		ratioYsizeBrake = Screen.height * 120f / 768f;
+		rationXposThrottle = Screen.width * 878.6f / 1024f;
+		rationXposbrake = Screen.width * 878.6f / 1024f;
+		rationXPosLeftArrow = Screen.width * 15f / 1024f;
+		rationXPosRightArrow = Screen.width * 170f / 1024f;
+		throttle.GetComponent<GUITexture>().pixelInset = new Rect(rationXposThrottle, ratioYPosThrottle, ratioXsize, ratioYsize);
+		brake.GetComponent<GUITexture>().pixelInset = new Rect(rationXposbrake, ratioYposBrake, ratioXsize, ratioYsize);
+		jump.GetComponent<GUITexture>().pixelInset = new Rect(ratioXPositionUpArrow, ratioYPositionUpArrow, ratioSizeArrows, ratioSizeArrows);
+		left.GetComponent<GUITexture>().pixelInset = new Rect(rationXPosLeftArrow, rationYPosArrows, ratioSizeArrows, ratioSizeArrows);
+		right.GetComponent<GUITexture>().pixelInset = new Rect(rationXPosRightArrow, rationYPosArrows, ratioSizeArrows, ratioSizeArrows);
+		ratioUndoYPos = Screen.height * 670.9f / 768f;
+		ratioUndoXPos = Screen.width * 908.6f / 1024f;
+		undo.GetComponent<GUITexture>().pixelInset = new Rect(ratioUndoXPos, ratioUndoYPos, ratioUndoSize, ratioUndoSize);
+		// The exit button keeps a fixed 20-pixel x offset and is not scaled.
+		exit.GetComponent<GUITexture>().pixelInset = new Rect(20f, ratioUndoYPos, ratioUndoSize, ratioUndoSize);
+	}
+}
