@@ -385,7 +385,7 @@ public class FPLocalization : MonoBehaviour {
 	public void FontCleanup() {
 		//Destroy all fonts that are not equal to the language!.
 		
-		if(LocalizedFonts.Count < 0 || LocalizedFont == null) {
+		if(LocalizedFonts.Count < 0 || LocalizedFont != null) {
 			return;
 		}
 		
@@ -448,7 +448,7 @@ public class FPLocalization : MonoBehaviour {
 		// Thai's slot 4 exists.
 		LocalizedFont = LocalizedFonts[SelectedFontID];
 		
-		// The list is cleared after the pick, so a second call would index an empty list.
+		// The list is cleared after the pick; once a font is set, later calls return at the guard.
 		LocalizedFonts.Clear();
 	}
 	

@@ -5,6 +5,8 @@ using System.Collections.Generic;
 public class Motorcycle_Controller : MonoBehaviour
 {
 	public static Motorcycle_Controller Instance;
+	// Persistent.HandedMode values: 1 is left-handed, 2 right-handed.
+	public static class ControlStyle { public const int Left = 1; }
 	public Transform InstancedCamPos;
 	private float _vehiclePos;
 
