@@ -23,6 +23,7 @@ public class CameraFollow : MonoBehaviour
 
     private bool isMenuMode = true;
     private bool isThirdPerson = false;
+    public enum _Mode { Chase, Plane, Reverse }
     public int CurCameraMode;
 
     public bool PositionLerp = true;

@@ -59,6 +59,11 @@ public class TutorialManager : MonoBehaviour {
 
 	public static TutorialManager Instance;
 	
+	// Cockpit hints: _TutSide is the hint's TutorialID (its sprite) or, for FullMid, the tutorial set of the
+	// cockpit modes; _TutIdx.Hints is that set and the others are super-bottom priorities.
+	public enum _TutSide { Left, Center, Right, Accelerometer, Altimeter, Joystick, Tilt, GroundDistance, GearUp, Airport, Approach, GearDown, LandingAltitude, EndingZone, LowOnly, LowFollowUp, NoTakeoff, MidUp, FullMid = 2 }
+	public enum _TutIdx { PlaneSpecific = 1, Hints = 2, Warnings = 3 }
+	
 	public List<GameObject> TutorialSprites = new List<GameObject>();
 	
 	public List<TutorialData> ModeTutorialData = new List<TutorialData>();

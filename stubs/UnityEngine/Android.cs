@@ -36,26 +36,27 @@ namespace UnityEngine
 
 		string Record(string method, object[] args)
 		{
-			string call = ClassName + "." + method + "(" + string.Join(", ", args) + ")";
-			Log.Add(call);
+			Log.Add(ClassName + "." + method + "(" + string.Join(", ", args) + ")");
 			// The UI thread is this one: a runnable handed to runOnUiThread runs at once.
 			if (method == "runOnUiThread" && args.Length == 1 && args[0] is AndroidJavaRunnable)
 				((AndroidJavaRunnable)args[0])();
-			return call;
+			return ClassName + "." + method;
 		}
 
+		AndroidJavaObject() { }
+
+		// A returned Java object: named after what returned it, not logged as created.
 		static T Result<T>(string name)
 		{
-			return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(name) : default(T);
+			return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject { ClassName = name, Args = new object[0] } : default(T);
 		}
 
-		public override string ToString() { return ClassName + "(" + string.Join(", ", Args) + ")"; }
+		public override string ToString() { return Args.Length == 0 ? ClassName : ClassName + "(" + string.Join(", ", Args) + ")"; }
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject
 	{
 		public AndroidJavaClass(string className) : base(className) { }
-		public override string ToString() { return ClassName; }
 	}
 
 	public class AndroidJavaProxy

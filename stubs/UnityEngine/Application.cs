@@ -27,15 +27,16 @@ namespace UnityEngine
 		public static void OpenURL(string url) { OpenedURLs.Add(url); }
 		public static void Quit() { QuitCalled = true; }
 
-		public static AsyncOperation LoadLevelAsync(int index) { return Load(index); }
-		public static AsyncOperation LoadLevelAdditiveAsync(int index) { return Load(index); }
+		public static AsyncOperation LoadLevelAsync(int index) { return Load(index, false); }
+		public static AsyncOperation LoadLevelAdditiveAsync(int index) { return Load(index, true); }
 
-		static AsyncOperation Load(int index)
+		static AsyncOperation Load(int index, bool additive)
 		{
 			AsyncOperation op = new AsyncOperation();
 			Engine.OnNextFrame(() =>
 			{
 				Action loader;
+				if (!additive) Engine.UnloadScene();
 				if (levels.TryGetValue(index, out loader)) loader();
 				op.progress = 1f;
 				op.isDone = true;

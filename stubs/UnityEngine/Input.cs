@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None, B, D, E, G, H, N, O, P, U, Escape }
+	public enum KeyCode { None, B, D, E, G, H, N, O, P, U, Escape, UpArrow, DownArrow, RightArrow, LeftArrow }
 
 	public static class Input
 	{
@@ -21,6 +21,7 @@ namespace UnityEngine
 
 		internal static void EndFrame() { down.Clear(); }
 
+		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 
 		public static float GetAxis(string name)

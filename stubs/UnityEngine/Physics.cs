@@ -1,4 +1,4 @@
-// Stand-in for Unity's physics (Physics, Rigidbody, ForceMode, RigidbodyConstraints, Collider, WheelCollider, WheelHit, WheelFrictionCurve, RaycastHit, LayerMask): plain integration without collisions, raycasts against collider bounds.
+// Stand-in for Unity's physics (Physics, Rigidbody, ForceMode, RigidbodyConstraints, Collider, Collider2D, WheelCollider, WheelHit, WheelFrictionCurve, RaycastHit, LayerMask): plain integration without collisions, raycasts against collider bounds.
 using System;
 
 namespace UnityEngine
@@ -31,7 +31,7 @@ namespace UnityEngine
 
 		internal static void StepAll(float dt)
 		{
-			foreach (Rigidbody rb in Object.FindObjectsOfType<Rigidbody>())
+			foreach (Rigidbody rb in Object.FindObjectsOfType(typeof(Rigidbody)))
 				if (rb && rb.gameObject.activeInHierarchy) rb.Step(dt);
 		}
 
@@ -56,13 +56,13 @@ namespace UnityEngine
 
 	public class Collider : Component
 	{
-		public Bounds bounds
+		public Bounds bounds { get { return BoxOf(transform); } }
+
+		// A unit box around the object, scaled as the object is.
+		internal static Bounds BoxOf(Transform t)
 		{
-			get
-			{
-				Vector3 s = transform.lossyScale;
-				return new Bounds(transform.position, new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)));
-			}
+			Vector3 s = t.lossyScale;
+			return new Bounds(t.position, new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)));
 		}
 	}
 
@@ -73,11 +73,13 @@ namespace UnityEngine
 	public class WheelCollider : Collider
 	{
 		public bool isGrounded;
-		public float suspensionDistance;
+		public float suspensionDistance, steerAngle;
 		public WheelFrictionCurve sidewaysFriction, forwardFriction;
 
 		public bool GetGroundHit(out WheelHit hit) { hit = new WheelHit(); return false; }
 	}
+
+	public class Collider2D : Behaviour { }
 
 	public struct RaycastHit { public Collider collider; public float distance; }
 
@@ -113,7 +115,7 @@ namespace UnityEngine
 			hit = new RaycastHit();
 			Vector3 d = direction.normalized;
 			float best = maxDistance;
-			foreach (Collider c in Object.FindObjectsOfType<Collider>())
+			foreach (Collider c in Object.FindObjectsOfType(typeof(Collider)))
 			{
 				if (!c || !c.gameObject.activeInHierarchy || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
 				float t = Enter(c.bounds, origin, d);

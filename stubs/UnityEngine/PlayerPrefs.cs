@@ -1,10 +1,12 @@
-// Stand-in for Unity's UnityEngine.PlayerPrefs: a key/value store kept in a file (Path), so saves survive a restart.
+// Stand-in for Unity's UnityEngine.PlayerPrefs and PlayerPrefsException: a key/value store kept in a file (Path), so saves survive a restart.
 using System;
 using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
 {
+	public class PlayerPrefsException : Exception { }
+
 	public static class PlayerPrefs
 	{
 		public static string Path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Game.PlayerPrefs.txt");

@@ -19,12 +19,12 @@ namespace UnityEngine
 		public WWW(string url)
 		{
 			this.url = url;
-			Uri uri = new Uri(url);
-			if (Redirect != null && (uri.Scheme == "http" || uri.Scheme == "https"))
+			Uri uri;
+			if (Uri.TryCreate(url, UriKind.Absolute, out uri) && Redirect != null && (uri.Scheme == "http" || uri.Scheme == "https"))
 				uri = new Uri(Redirect.TrimEnd('/') + uri.PathAndQuery);
-			if (!uri.IsLoopback)
+			if (uri == null || !uri.IsLoopback)
 			{
-				err = "offline: only loopback requests are made";
+				err = uri == null ? "malformed URL" : "offline: only loopback requests are made";
 				done = true;
 				return;
 			}
@@ -49,7 +49,7 @@ namespace UnityEngine
 			{
 				if (tex == null && bytes != null)
 				{
-					tex = new Texture2D(2, 2);
+					tex = new Texture2D(2, 2, TextureFormat.ARGB32, false);
 					if (!tex.LoadImage(data)) tex = null;
 				}
 				return tex;

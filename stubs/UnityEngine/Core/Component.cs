@@ -30,7 +30,10 @@ namespace UnityEngine
 
 		public Renderer renderer { get { return gameObject.renderer; } }
 		public Collider collider { get { return gameObject.collider; } }
+		public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
 		public GUIText guiText { get { return gameObject.guiText; } }
+		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
+		public Camera camera { get { return GetComponent<Camera>(); } }
 		public ParticleSystem particleSystem { get { return gameObject.particleSystem; } }
 		public ParticleEmitter particleEmitter { get { return gameObject.particleEmitter; } }
 	}

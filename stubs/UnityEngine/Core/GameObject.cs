@@ -66,6 +66,7 @@ namespace UnityEngine
 			return default(T);
 		}
 
+		public GameObject gameObject { get { return this; } }
 		public bool CompareTag(string t) { return tag == t; }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
