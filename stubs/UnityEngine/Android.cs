@@ -61,7 +61,7 @@ namespace UnityEngine
 
 	public class AndroidJavaProxy
 	{
-		public string javaInterface;
+		readonly string javaInterface;
 		public AndroidJavaProxy(string javaInterface) { this.javaInterface = javaInterface; }
 
 		public object Invoke(string methodName, params object[] args)

@@ -23,6 +23,7 @@ namespace UnityEngine
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
+		// The mass is 1, so a force and an acceleration move the body alike.
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { acceleration += force; }
 		public void MovePosition(Vector3 p) { transform.position = p; }
 		public void MoveRotation(Quaternion r) { transform.rotation = r; }
@@ -32,7 +33,7 @@ namespace UnityEngine
 		internal static void StepAll(float dt)
 		{
 			foreach (Rigidbody rb in Object.FindObjectsOfType(typeof(Rigidbody)))
-				if (rb && rb.gameObject.activeInHierarchy) rb.Step(dt);
+				if (rb) rb.Step(dt);
 		}
 
 		void Step(float dt)
@@ -70,6 +71,7 @@ namespace UnityEngine
 
 	public struct WheelHit { public float force; public Collider collider; }
 
+	// No contacts are computed: the host sets isGrounded.
 	public class WheelCollider : Collider
 	{
 		public bool isGrounded;
@@ -85,7 +87,7 @@ namespace UnityEngine
 
 	public struct LayerMask
 	{
-		public int value;
+		int value;
 		public static implicit operator int(LayerMask m) { return m.value; }
 		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
 
@@ -117,7 +119,7 @@ namespace UnityEngine
 			float best = maxDistance;
 			foreach (Collider c in Object.FindObjectsOfType(typeof(Collider)))
 			{
-				if (!c || !c.gameObject.activeInHierarchy || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+				if (!c || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
 				float t = Enter(c.bounds, origin, d);
 				if (t >= 0f && t <= best) { best = t; hit.collider = c; hit.distance = t; }
 			}

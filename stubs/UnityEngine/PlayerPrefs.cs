@@ -9,18 +9,19 @@ namespace UnityEngine
 
 	public static class PlayerPrefs
 	{
-		public static string Path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Game.PlayerPrefs.txt");
+		static string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Game.PlayerPrefs.txt");
 		static Dictionary<string, string> data;
-		static string loadedFrom;
+
+		// Setting the path (even to the same file) makes the next access read the file again, as after a restart.
+		public static string Path { get { return path; } set { path = value; data = null; } }
 
 		static Dictionary<string, string> Data
 		{
 			get
 			{
-				if (data == null || loadedFrom != Path)
+				if (data == null)
 				{
 					data = new Dictionary<string, string>();
-					loadedFrom = Path;
 					if (File.Exists(Path))
 						foreach (string line in File.ReadAllLines(Path))
 						{

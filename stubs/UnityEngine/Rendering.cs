@@ -57,7 +57,7 @@ namespace UnityEngine
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; }
 
 		// Reads the size from a PNG header; other data is refused.
-		public bool LoadImage(byte[] data)
+		internal bool LoadImage(byte[] data)
 		{
 			if (data == null || data.Length < 24 || data[0] != 0x89 || data[1] != 'P' || data[2] != 'N' || data[3] != 'G')
 				return false;
