@@ -176,7 +176,7 @@ public class Scene
 
 		LevelSelectionGenerator gen = Add<LevelSelectionGenerator>(sm.LevelSelection, "Levels");
 		gen.ScrollView = sm.LevelSelection.AddComponent<UIScrollView>();
-		gen.ScrollBar = Add<UIScrollBar>(sm.LevelSelection, "ScrollBar");
+		gen.ScrollView.horizontalScrollBar = gen.ScrollBar = Add<UIScrollBar>(sm.LevelSelection, "ScrollBar");
 		gen.PageCenterOnChild = gen.gameObject.AddComponent<UICenterOnChild>();
 		gen.PageTemplate = Engine.NewPrefab("Page");
 		gen.PageTemplate.AddComponent<UIWidget>();
@@ -234,7 +234,8 @@ public class Scene
 		Add<IngameTopText>(hud, "Top Text").gameObject.AddComponent<UILabel>();
 		Joystick_NGUI joy = Add<Joystick_NGUI>(hud, "Joystick");
 		joy.JoystickObject = Child(joy.gameObject, "Stick");
-		joy.JoystickObject.AddComponent<UISprite>();
+		UISprite stick = joy.JoystickObject.AddComponent<UISprite>();
+		stick.width = 180; stick.height = 113;
 		joy.gameObject.AddComponent<UISprite>();
 		JoystickButtonAlpha alpha = Wire(joy.gameObject.AddComponent<JoystickButtonAlpha>());
 		Lever_NGUI lever = Add<Lever_NGUI>(hud, "Throttle");
@@ -246,6 +247,11 @@ public class Scene
 		Button(hud, BT.ToggleGear).SelfSprite = Add<UISprite>(hud, "Gear Toggle Sprite");
 		Button(hud, BT.IngamePause);
 		Button(hud, BT.NextCameraMode);
+		MeshRadar radar = Add<MeshRadar>(hud, "Radar");
+		radar.BlipTemplate = Engine.NewPrefab("Blip");
+		radar.BlipTemplate.AddComponent<UISprite>();
+		Button(hud, BT.RadarZoomIn);
+		Button(hud, BT.RadarZoomOut);
 	}
 
 	void BuildResults(NGUI_ScreenManager sm)

@@ -37,7 +37,7 @@ public class InvDatabase : MonoBehaviour
 {
 	public List<InvBaseItem> items = new List<InvBaseItem>();
 
-	public static InvDatabase[] list { get { return (InvDatabase[])FindObjectsOfType(typeof(InvDatabase)); } }
+	public static InvDatabase[] list { get { return System.Array.ConvertAll(FindObjectsOfType(typeof(InvDatabase)), o => (InvDatabase)o); } }
 
 	public static InvBaseItem FindByID(int id)
 	{

@@ -31,7 +31,6 @@ public abstract class UITweener : MonoBehaviour
 	Direction mDirection = Direction.Forward;
 
 	public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
-	public Direction direction { get { return mDirection; } }
 
 	protected void Update()
 	{

@@ -45,9 +45,22 @@ namespace UnityEngine
 		public Component AddComponent(Type t)
 		{
 			Component c = (Component)Activator.CreateInstance(t, true);
+			if (c is MonoBehaviour) Serialized(c);
 			Attach(c);
 			if (activeInHierarchy) Engine.Awaken(c);
 			return c;
+		}
+
+		// As Unity's serializer does, a script's public strings, arrays and lists start empty rather than null.
+		static void Serialized(Component c)
+		{
+			foreach (var f in c.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public))
+			{
+				if (f.GetValue(c) != null || f.IsInitOnly) continue;
+				if (f.FieldType == typeof(string)) f.SetValue(c, "");
+				else if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+				else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(f.FieldType));
+			}
 		}
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
