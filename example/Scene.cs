@@ -19,6 +19,9 @@ public class Scene
 		Engine.Reset();
 		PlayerPrefs.Path = prefsPath;
 		Application.systemLanguage = language;
+		Application.OpenedURLs.Clear();
+		GoogleAnalytics.Instance = new GoogleAnalytics();
+		AdMob_Manager.Instance = new AdMob_Manager();
 		if (adServer) AdServer.Start();
 		Scene s = new Scene();
 		s.Build();
