@@ -91,7 +91,9 @@ public class Scene
 		Root = Child(null, "Scene", false);
 
 		Managers = Child(Root, "Managers");
-		Managers.AddComponent<IAS_Manager>();
+		IAS_Manager ias = Managers.AddComponent<IAS_Manager>();
+		ias.BundleID = "com.example.flightgame";
+		ias.AppVersion = "1.0";
 		FPLocalization loc = Managers.AddComponent<FPLocalization>();
 		for (int i = 0; i < 5; i++) loc.LocalizedFonts.Add(new Font { name = "Font " + i });
 		loc.MainFont = new Font(); loc.BitxMapFont = new Font();
@@ -166,7 +168,7 @@ public class Scene
 		Button(sm.MainMenu, BT.SoundOff);
 		Button(sm.MainMenu, BT.SoundOn);
 		Button(sm.MainMenu, BT.ExitPrompt);
-		Button(sm.MainMenu, BT.IncKeyboardCheat);
+		for (int i = 0; i < 3; i++) Button(sm.MainMenu, BT.IncKeyboardCheat);
 
 		for (int m = 0; m < 5; m++)
 		{
@@ -250,6 +252,10 @@ public class Scene
 		Button(hud, BT.ToggleGear).SelfSprite = Add<UISprite>(hud, "Gear Toggle Sprite");
 		Button(hud, BT.IngamePause);
 		Button(hud, BT.NextCameraMode);
+		HandedModeManager handed = Add<HandedModeManager>(UI, "Handed Mode");
+		handed.TutorialContainer = UI.transform.Find("Tutorials").gameObject;
+		handed.HandedSwitchingObjects.Add(joy.GetComponent<UISprite>());
+		handed.HandedSwitchingObjects.Add(lever.gameObject.AddComponent<UIWidget>());
 		MeshRadar radar = Add<MeshRadar>(hud, "Radar");
 		radar.BlipTemplate = Engine.NewPrefab("Blip");
 		radar.BlipTemplate.AddComponent<UISprite>();
