@@ -83,6 +83,7 @@ static class Program
 		Show("back to the menu");
 
 		Scene.Start(prefs);
+		screensShown = 0;
 		Show("restart: level 1 of mode 0 has " + StarManager.Instance.SaveData[0].LevelData[0].LevelStarRating + " stars saved, "
 			+ StarManager.Instance.TotalCollectedStarCount + " in all");
 	}

@@ -170,12 +170,12 @@ public class MapIconManager : MonoBehaviour {
 					MarkerSprite.width = Mathf.RoundToInt(17 / CurrentZoomLevel);
 					MarkerSprite.height = Mathf.RoundToInt(17 / CurrentZoomLevel);
 					MarkerSprite.depth = 11;
-					// Alpha fades linearly with age. With DecayLimit 100, point 50 has alpha 0.5.
-					MarkerSprite.alpha = 1 - ((float)i / (float)DecayLimit);
-					
 					// The colour goes from green to white over the first tenth of DecayLimit. With
 					// 100, point 5 is halfway and point 10 onward is white.
 					MarkerSprite.color = Color.Lerp(Color.green, Color.white, Mathf.Clamp((float)i / ((float)DecayLimit / 10), 0, 1));
+					
+					// Alpha fades linearly with age. With DecayLimit 100, point 50 has alpha 0.5.
+					MarkerSprite.alpha = 1 - ((float)i / (float)DecayLimit);
 					
 				}
 			} else {
