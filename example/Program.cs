@@ -21,7 +21,7 @@ static class Program
 
 	static void Main()
 	{
-		string prefs = Path.Combine(Path.GetTempPath(), "flightgame-example.prefs");
+		string prefs = Path.Combine(Path.GetTempPath(), "flightgame-example-" + Environment.ProcessId + ".prefs");
 		File.Delete(prefs);
 		Scene scene = Scene.Start(prefs, true);
 		Show("start-up");
@@ -86,5 +86,7 @@ static class Program
 		screensShown = 0;
 		Show("restart: level 1 of mode 0 has " + StarManager.Instance.SaveData[0].LevelData[0].LevelStarRating + " stars saved, "
 			+ StarManager.Instance.TotalCollectedStarCount + " in all");
+		AdServer.Stop();
+		File.Delete(prefs);
 	}
 }

@@ -20,6 +20,9 @@ public class Scene
 		PlayerPrefs.Path = prefsPath;
 		Application.systemLanguage = language;
 		Application.OpenedURLs.Clear();
+		Application.QuitCalled = false;
+		TouchScreenKeyboard.Last = null;
+		Input.acceleration = Vector3.zero;
 		GoogleAnalytics.Instance = new GoogleAnalytics();
 		AdMob_Manager.Instance = new AdMob_Manager();
 		if (adServer) AdServer.Start();
