@@ -86,7 +86,6 @@ static class Program
 		screensShown = 0;
 		Show("restart: level 1 of mode 0 has " + StarManager.Instance.SaveData[0].LevelData[0].LevelStarRating + " stars saved, "
 			+ StarManager.Instance.TotalCollectedStarCount + " in all");
-		AdServer.Stop();
 		File.Delete(prefs);
 	}
 }
