@@ -52,7 +52,8 @@ public class Scene
 		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 		{
 			Type t = f.FieldType;
-			if (f.GetValue(c) != null && !(f.GetValue(c) is Object && !(Object)f.GetValue(c))) continue;
+			object v = f.GetValue(c);
+			if (v != null && !(v is Object && !(Object)v) && !(v is Array && ((Array)v).Length == 0)) continue;
 			if (t == typeof(GameObject)) f.SetValue(c, Child(c.gameObject, f.Name));
 			else if (t == typeof(Transform)) f.SetValue(c, Child(c.gameObject, f.Name).transform);
 			else if (t == typeof(UITweener)) f.SetValue(c, Child(c.gameObject, f.Name).AddComponent<TweenAlpha>());

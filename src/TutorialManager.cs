@@ -85,10 +85,6 @@ public class TutorialManager : MonoBehaviour {
 	
 	void Update()
 	{
-		if (ScheduledRemoval.Count <= 0) {
-			return;
-		}
-		
 		for (int i = 0; i < ScheduledRemoval.Count; i++) {
 			ScheduledRemoval[i].RemTime -= Time.deltaTime;
 			if (ScheduledRemoval[i].RemTime <= 0) {
