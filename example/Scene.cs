@@ -53,7 +53,7 @@ public class Scene
 		{
 			Type t = f.FieldType;
 			object v = f.GetValue(c);
-			if (v != null && !(v is Object && !(Object)v) && !(v is Array && ((Array)v).Length == 0)) continue;
+			if (v != null && !(v is Object && !(Object)v)) continue;
 			if (t == typeof(GameObject)) f.SetValue(c, Child(c.gameObject, f.Name));
 			else if (t == typeof(Transform)) f.SetValue(c, Child(c.gameObject, f.Name).transform);
 			else if (t == typeof(UITweener)) f.SetValue(c, Child(c.gameObject, f.Name).AddComponent<TweenAlpha>());
@@ -61,7 +61,6 @@ public class Scene
 				f.SetValue(c, Child(c.gameObject, f.Name).AddComponent(t));
 			else if (t == typeof(AudioClip) || t == typeof(Font) || t == typeof(Texture) || t == typeof(Material))
 				f.SetValue(c, Activator.CreateInstance(t));
-			else if (t.IsArray && t.GetElementType() == typeof(AudioClip)) f.SetValue(c, new[] { new AudioClip(), new AudioClip() });
 		}
 		return c;
 	}
