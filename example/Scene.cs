@@ -104,7 +104,6 @@ public class Scene
 		for (int i = 0; i < 5; i++)
 			gm.ModeInfo.Add(new GamemodeInfo { LocalizationName = ModeNames[i], TotalLevels = ModeLevels[i], PlaneType = ModePlaneTypes[i],
 				AircraftPrefix = ModePlaneTypes[i] == 1 ? "Aircraft/Arcade" : "Aircraft/Cockpit", LevelPrefix = LevelPrefixes[i] });
-		Managers.AddComponent<StarManager>();
 		PlaneManager pm = Managers.AddComponent<PlaneManager>();
 		for (int m = 0; m < 5; m++)
 		{
@@ -113,6 +112,8 @@ public class Scene
 				mode.GetPlane.Add(new PlaneInfo { LocalizedName = "planeName" + p, IconName = "plane" + p, ReqStars = p * 5, ReqStarsModeID = -1 });
 			pm.PlaneData.Add(mode);
 		}
+		// PlaneManager starts first: StarManager's old-save conversion equips the saved plane.
+		Managers.AddComponent<StarManager>();
 		Persistent persistent = Managers.AddComponent<Persistent>();
 		persistent.MoreGamesURL = "https://play.google.com/store/apps/developer?id=example";
 		persistent.hitSource = Managers.AddComponent<AudioSource>();

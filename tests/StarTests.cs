@@ -75,6 +75,7 @@ public class StarTests : GameTest
 		int[] badges = { 4, 1, 3, 2 };
 		for (int i = 0; i < 4; i++) PlayerPrefs.SetInt("badges_" + (i + 1), badges[i]);
 		PlayerPrefs.SetInt("badges_40", 4);
+		PlayerPrefs.SetString("SelectedPlane", "plane_707_1");
 		Start();
 		List<LevelData> levels = StarManager.Instance.SaveData[0].LevelData;
 		Assert.Equal(new[] { 3, 0, 2, 1, 0 }, levels.Take(5).Select(l => l.LevelStarRating));
@@ -82,6 +83,9 @@ public class StarTests : GameTest
 		Assert.False(PlayerPrefs.HasKey("badges_1"));
 		Assert.False(PlayerPrefs.HasKey("badges_40"));
 		Assert.Equal(9, StarManager.Instance.TotalCollectedStarCount);
+		Assert.Equal(1, PlaneManager.Instance.GetSelectedPlane(0));
+		Assert.False(PlayerPrefs.HasKey("SelectedPlane"));
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Theory]
