@@ -1,0 +1,144 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using BT = EventManager.ButtonType;
+
+// Job 9: a cockpit level (PlaneType 2) flown with the 3D cockpit controls.
+public class CockpitTests : GameTest
+{
+	Cockpit_PlaneScript Plane;
+	GameObject Cockpit;
+
+	GameObject Control(string name) { return Cockpit.transform.Find(name).gameObject; }
+
+	void Level(int mode)
+	{
+		Scene.Tap(BT.GoGamemodeSelection);
+		Scene.Tap(BT.SelectGamemode, mode);
+		Host.Frames(2);
+		Scene.Tap(BT.SelectLevel, 1);
+		Host.Frames(3);
+		Scene.Tap(BT.StartLevel);
+		Host.Frames(5);
+		if (NGUI_ScreenManager.Instance.IsOverlayVisible("ControlSelect")) Scene.Tap(BT.SelectControls, 1);
+	}
+
+	void Play(bool arcadeFirst = false)
+	{
+		Start();
+		if (arcadeFirst)
+		{
+			Level(0);
+			Host.Frames(2);
+			Scene.Tap(BT.IngamePause);
+			Scene.Tap(BT.GoMainMenu);
+		}
+		Level(2);
+		Plane = Cockpit_PlaneScript.Instance;
+		Cockpit = CockpitManager.Instance.Cockpit;
+		Prefabs.Grounded(true);
+		Host.Seconds(0.6f, 0.1f);
+	}
+
+	// Engine on, door locked, then the throttle lever dragged up: the start sequence.
+	void TakeOff()
+	{
+		Host.Tap(Control("Button_EngineToggle"));
+		Host.Press(Control("Switch_door"), true);
+		Host.Drag(Control("Throttle"), new Vector2(0, 100));
+		Host.DragEnd(Control("Throttle"));
+		Host.Frames(1);
+	}
+
+	// A touch-down at speed does not count; the plain physics has no ground to stop the plane, so the host stops it.
+	void Land()
+	{
+		GameObject dest = Object.FindObjectsOfType(typeof(LoopScript)).Cast<LoopScript>().First(l => l.isLanding).gameObject;
+		Plane.body.transform.position = dest.transform.position;
+		Prefabs.Touch(dest);
+		Host.Frames(2);
+		Assert.True(GamemodeManager.Instance.IsPlaying);
+		Plane.body.velocity = Vector3.zero;
+		Host.Frames(1, 0.02f);
+	}
+
+	[Fact]
+	public void CockpitLevelFromTheMenusStartsWithTheSwitchesFliesAndLands()
+	{
+		Play();
+		Assert.True(NGUI_ScreenManager.Instance.IsOverlayVisible("HUD_Cockpit"));
+		Assert.True(Cockpit.activeInHierarchy && Plane.onGround);
+		TakeOff();
+		Assert.True(Plane.EngineStarted && Plane.isDoorLocked);
+		Assert.False(Control("Light_door").GetComponent<Renderer>().enabled);
+		Assert.Equal(0.9f, ControlManager.Instance.ThrottleAmount, 2);
+		Host.Seconds(1, 0.1f);
+		CockpitManager gauges = CockpitManager.Instance;
+		Assert.True(Plane.enginePercent > 0.02f && Plane.forwardSpeed > 1f);
+		Assert.InRange(gauges.FuelLevel, 0.99f, 0.999f);
+		Assert.True(gauges.SpeedometerNeedle.transform.localEulerAngles.z > 5f);
+		Assert.InRange(gauges.FuelNeedle.transform.localEulerAngles.z, 10f, 50f);
+
+		Host.Tap(Control("LandingGear"));
+		Assert.False(Plane.isLandingGearDown);
+		Host.Tap(Control("DrivingGear"));
+		Assert.False(ControlManager.Instance.IsGearForward);
+		Host.Tap(Control("WiperSwitch"));
+		Host.Seconds(0.3f);
+		Assert.Equal(90f, Control("WiperSwitch").transform.Find("Dial").localEulerAngles.z, 1);
+		Assert.NotEqual(0f, Control("WiperL").transform.localEulerAngles.z);
+		DockToCameraPoint dock = DockToCameraPoint.Instance;
+		for (int i = 0; i < 3; i++)
+		{
+			Host.Tap(Control("Button_SwitchCam" + (i + 1)));
+			Assert.Same(dock.DockPoints[i], dock.transform.parent);
+			Assert.Equal(dock.DockPoints[i].position, dock.transform.position);
+		}
+
+		Plane.body.transform.position = Persistent.Instance.GoalPosition + new Vector3(300, 0, 0);
+		Host.Seconds(1);
+		Assert.True(Control("GPSArrow").transform.forward.x < -0.5f);
+
+		Land();
+		Assert.True(NGUI_ScreenManager.Instance.IsOverlayVisible("LevelComplete"));
+		Assert.Equal("[00FF00]All goals complete![-]", PassRewardScreen.Instance.WinLabel.text);
+		Assert.Equal(3, StarManager.Instance.SaveData[2].LevelData[0].LevelStarRating);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ThrottleNeedsEngineAndDoorAndTheDoorWillNotUnlockUnderThrottle()
+	{
+		Play();
+		Host.Drag(Control("Throttle"), new Vector2(0, 100));
+		Assert.Equal(0f, Lever_3DNGUI.Instance.PercentMovement.y);
+		TakeOff();
+		Host.Press(Control("Switch_door"), true);
+		Assert.True(Plane.isDoorLocked && Control("Switch_door").GetComponent<SwitchHandler>().IsFlicked);
+	}
+
+	[Fact]
+	// The hoops count only once the arcade HUD's radar has woken (LoopScript sets itself up through MeshRadar).
+	public void LandingWithMissedHoopsGivesTwoStars()
+	{
+		Play(true);
+		TakeOff();
+		Host.Seconds(0.5f, 0.1f);
+		Land();
+		Assert.Equal("[00FF00]Some loops missed. [-]", PassRewardScreen.Instance.WinLabel.text);
+		Assert.Equal(2, StarManager.Instance.SaveData[2].LevelData[0].LevelStarRating);
+	}
+
+	[Fact]
+	public void EmptyTankStopsTheEngineForGoodAndTurnsTheFuelLightRed()
+	{
+		Play();
+		TakeOff();
+		CockpitManager.Instance.FuelLevel = 0.0001f;
+		Host.Seconds(0.5f, 0.1f);
+		Assert.False(Plane.EngineStarted);
+		Assert.Equal(new Color(1f, 0f, 0f), CockpitManager.Instance.LowFuelIndicator.renderer.material.GetColor("_Color"));
+		Host.Tap(Control("Button_EngineToggle"));
+		Assert.False(Plane.EngineStarted);
+	}
+}

@@ -1,0 +1,126 @@
+using UnityEngine;
+using Xunit;
+using BT = EventManager.ButtonType;
+
+// Job 10: the map overlay over an arcade level. The scene holds no map yet, so the test builds one.
+public class MapTests : GameTest
+{
+	MapCameraHandler Map;
+	Transform Icons, Plane;
+
+	void ShowMap()
+	{
+		Start();
+		Scene.Tap(BT.GoGamemodeSelection);
+		Scene.Tap(BT.SelectGamemode, 0);
+		Host.Frames(2);
+		Scene.Tap(BT.SelectLevel, 1);
+		Host.Frames(3);
+		Scene.Tap(BT.StartLevel);
+		Host.Frames(5);
+		Scene.Tap(BT.SelectControls, 1);
+		Host.Seconds(1.2f, 0.1f);
+		Plane = Motorcycle_Controller.Instance.transform;
+		Plane.position += new Vector3(200, 0, 100);
+		Plane.gameObject.AddComponent<MapLineRendererManager>();
+
+		GameObject map = NGUI_ScreenManager.Instance.Map;
+		Map = Scene.Add<MapCameraHandler>(map, "Map");
+		Map.SelfCamera = Scene.Add<Camera>(Map.gameObject, "Map Camera");
+		Map.SelfCamera.orthographic = true;
+		Map.SelfCamera.transform.localPosition = new Vector3(0, 500, 0);
+		Map.SelfCamera.transform.localRotation = Quaternion.Euler(90, 0, 0);
+		Map.MapWaterObject = Scene.Child(map, "Water");
+		Map.MapWaterObject.AddComponent<MeshRenderer>();
+		Map.MapWaterObject.AddComponent<MeshFilter>();
+		foreach (Vector3 at in new[] { new Vector3(100, 0, 100), new Vector3(1000, 0, 0) })
+		{
+			GameObject island = Scene.Child(null, "Island");
+			island.transform.position = Plane.position + at;
+			island.AddComponent<MeshRenderer>();
+			Map.Islands.Add(island.transform);
+		}
+		MapIconManager icons = Scene.Add<MapIconManager>(map, "Icons");
+		Icons = icons.transform;
+		icons.SelfUITexture = icons.gameObject.AddComponent<UITexture>();
+		icons.SelfUITexture.width = 1280;
+		icons.SelfUITexture.height = 720;
+		icons.IconTemplate_Island = Engine.NewPrefab("Island Icon");
+		icons.IconTemplate_Island.AddComponent<UISprite>();
+		Scene.Add<UILabel>(icons.IconTemplate_Island, "Name");
+		icons.IconTemplate_Trail = Engine.NewPrefab("Trail Icon");
+		icons.IconTemplate_Trail.AddComponent<UISprite>();
+		foreach (BT b in new[] { BT.HideMap, BT.MapZoomIn, BT.MapZoomOut }) Scene.Button(map, b);
+		Scene.Button(NGUI_ScreenManager.Instance.HUD, BT.ShowMap);
+
+		Scene.Tap(BT.ShowMap);
+		Host.Frames(1);
+	}
+
+	UISprite Icon(int i) { return Icons.GetChild(i).GetComponent<UISprite>(); }
+
+	[Fact]
+	public void MapFocusesOnThePlaneAndMarksIslandsAndTheTrail()
+	{
+		ShowMap();
+		Assert.True(NGUI_ScreenManager.Instance.IsOverlayVisible("Map"));
+		Vector3 cam = Map.SelfCamera.transform.position;
+		Assert.Equal(Plane.position.x, cam.x, 2);
+		Assert.Equal(Plane.position.z, cam.z, 2);
+		Assert.Equal(360f, Map.SelfCamera.orthographicSize);
+
+		Assert.True(Icon(0).gameObject.activeSelf);
+		Assert.False(Icon(1).gameObject.activeSelf);
+		Assert.Equal("star", Icon(0).spriteName);
+		Assert.Equal("Island 1", Icon(0).GetComponentInChildren<UILabel>().text);
+		Assert.Equal(740f, Icon(0).transform.localPosition.x, 0);
+		Assert.Equal(460f, Icon(0).transform.localPosition.y, 0);
+		Assert.Equal("GrayPlane", Icon(2).spriteName);
+
+		Plane.position += new Vector3(0, 0, 10);
+		Host.Frames(2);
+		Assert.Equal(2, MapLineRendererManager.Instance.FlightPositions.Count);
+		Assert.Equal("dot_white", Icon(3).spriteName);
+
+		Scene.Tap(BT.MapZoomOut);
+		Scene.Tap(BT.MapZoomOut);
+		Host.Frames(2);
+		Assert.True(Icon(1).gameObject.activeSelf);
+		Assert.Equal(15, Icon(1).width);
+		Scene.Tap(BT.HideMap);
+		Assert.False(NGUI_ScreenManager.Instance.Map.activeSelf);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Theory]
+	[InlineData(BT.MapZoomOut, new[] { 1.5f, 2f, 2.5f, 3f, 3f })]
+	[InlineData(BT.MapZoomIn, new[] { 0.5f, 0.4f, 0.3f, 0.2f, 0.2f })]
+	public void MapZoomStepsStopAtTheirLimits(BT button, float[] levels)
+	{
+		ShowMap();
+		foreach (float level in levels)
+		{
+			Scene.Tap(button);
+			Host.Frames(1);
+			Assert.Equal(level, Map.ZoomLevel, 3);
+			Assert.Equal(360f * level, Map.SelfCamera.orthographicSize, 1);
+		}
+	}
+
+	[Fact]
+	public void TrailKeepsFewerPointsThanItsDecayLimitAndFadesWithAge()
+	{
+		ShowMap();
+		MapLineRendererManager.Instance.DecayLimit = 4;
+		for (int i = 0; i < 5; i++)
+		{
+			Plane.position += new Vector3(10, 0, 0);
+			Host.Frames(1);
+		}
+		Assert.Equal(3, MapLineRendererManager.Instance.FlightPositions.Count);
+		Host.Frames(1);
+		Assert.Equal(0.75f, Icon(3).alpha, 3);
+		Assert.Equal(0.5f, Icon(4).alpha, 3);
+		Assert.Equal(new Color(1, 1, 1, 0.5f), Icon(4).color);
+	}
+}
