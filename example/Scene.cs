@@ -22,7 +22,6 @@ public class Scene
 		Application.OpenedURLs.Clear();
 		Application.QuitCalled = false;
 		TouchScreenKeyboard.Last = null;
-		Input.acceleration = Vector3.zero;
 		GoogleAnalytics.Instance = new GoogleAnalytics();
 		AdMob_Manager.Instance = new AdMob_Manager();
 		if (adServer) AdServer.Start();

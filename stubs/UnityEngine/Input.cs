@@ -20,6 +20,7 @@ namespace UnityEngine
 		public static void SetAxis(string name, float value) { axes[name] = value; }
 
 		internal static void EndFrame() { down.Clear(); }
+		internal static void Reset() { held.Clear(); down.Clear(); axes.Clear(); acceleration = Vector3.zero; }
 
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }

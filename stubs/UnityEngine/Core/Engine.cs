@@ -196,7 +196,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject g in Objects.ToList()) if (g.transform.parent == null) DestroyNow(g);
-			Objects.Clear(); Kept.Clear(); pendingDestroy.Clear(); nextFrame.Clear(); Exceptions.Clear();
+			Objects.Clear(); Kept.Clear(); pendingDestroy.Clear(); nextFrame.Clear(); Exceptions.Clear(); Input.Reset();
 			Time.time = Time.realtimeSinceStartup = Time.timeSinceLevelLoad = fixedTime = 0; Time.timeScale = 1f; Time.frameCount = 0;
 		}
 
