@@ -124,6 +124,7 @@ public static class Prefabs
 		mc.aileronR = Child(b, "AileronR", 2, 0, 0);
 		mc.elevators = Child(b, "Elevators", 0, 0, -2.5f);
 		mc.rudder = Child(b, "Rudder", 0, 0.5f, -2.5f);
+		b.AddComponent<MapLineRendererManager>();
 		mc.GroundLayerMask = GroundLayers;
 		mc.SpeedMeterFakeMaxIndex = plane;
 		mc.maxSpeed = 15f + 2f * plane;

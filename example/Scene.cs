@@ -153,6 +153,7 @@ public class Scene
 		BuildMenus(sm);
 		BuildHUD(sm);
 		BuildResults(sm);
+		BuildMap(sm);
 		Root.SetActive(true);
 		Application.RegisterLevel(1, () => Child(null, "World").AddComponent<Light>());
 	}
@@ -264,6 +265,38 @@ public class Scene
 		radar.BlipTemplate.AddComponent<UISprite>();
 		Button(hud, BT.RadarZoomIn);
 		Button(hud, BT.RadarZoomOut);
+	}
+
+	public static readonly Vector3[] Islands = { new Vector3(300, 0, 200), new Vector3(1200, 0, 100) };
+
+	void BuildMap(NGUI_ScreenManager sm)
+	{
+		MapCameraHandler map = Add<MapCameraHandler>(sm.Map, "Map");
+		map.SelfCamera = Add<Camera>(map.gameObject, "Map Camera");
+		map.SelfCamera.orthographic = true;
+		map.SelfCamera.transform.localPosition = new Vector3(0, 500, 0);
+		map.SelfCamera.transform.localRotation = Quaternion.Euler(90, 0, 0);
+		map.MapWaterObject = Child(sm.Map, "Water");
+		map.MapWaterObject.AddComponent<MeshRenderer>();
+		map.MapWaterObject.AddComponent<MeshFilter>();
+		foreach (Vector3 at in Islands)
+		{
+			GameObject island = Child(Root, "Island");
+			island.transform.position = at;
+			island.AddComponent<MeshRenderer>();
+			map.Islands.Add(island.transform);
+		}
+		MapIconManager icons = Add<MapIconManager>(sm.Map, "Icons");
+		icons.SelfUITexture = icons.gameObject.AddComponent<UITexture>();
+		icons.SelfUITexture.width = 1280;
+		icons.SelfUITexture.height = 720;
+		icons.IconTemplate_Island = Engine.NewPrefab("Island Icon");
+		icons.IconTemplate_Island.AddComponent<UISprite>();
+		Add<UILabel>(icons.IconTemplate_Island, "Name");
+		icons.IconTemplate_Trail = Engine.NewPrefab("Trail Icon");
+		icons.IconTemplate_Trail.AddComponent<UISprite>();
+		foreach (BT b in new[] { BT.HideMap, BT.MapZoomIn, BT.MapZoomOut }) Button(sm.Map, b);
+		Button(sm.HUD, BT.ShowMap);
 	}
 
 	void BuildResults(NGUI_ScreenManager sm)

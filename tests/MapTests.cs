@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using BT = EventManager.ButtonType;
 
-// Job 10: the map overlay over an arcade level. The scene holds no map yet, so the test builds one.
+// Job 10: the map overlay over an arcade level.
 public class MapTests : GameTest
 {
 	MapCameraHandler Map;
@@ -21,40 +21,11 @@ public class MapTests : GameTest
 		Scene.Tap(BT.SelectControls, 1);
 		Host.Seconds(1.2f, 0.1f);
 		Plane = Motorcycle_Controller.Instance.transform;
-		Plane.position += new Vector3(200, 0, 100);
-		Plane.gameObject.AddComponent<MapLineRendererManager>();
-
-		GameObject map = NGUI_ScreenManager.Instance.Map;
-		Map = Scene.Add<MapCameraHandler>(map, "Map");
-		Map.SelfCamera = Scene.Add<Camera>(Map.gameObject, "Map Camera");
-		Map.SelfCamera.orthographic = true;
-		Map.SelfCamera.transform.localPosition = new Vector3(0, 500, 0);
-		Map.SelfCamera.transform.localRotation = Quaternion.Euler(90, 0, 0);
-		Map.MapWaterObject = Scene.Child(map, "Water");
-		Map.MapWaterObject.AddComponent<MeshRenderer>();
-		Map.MapWaterObject.AddComponent<MeshFilter>();
-		foreach (Vector3 at in new[] { new Vector3(100, 0, 100), new Vector3(1000, 0, 0) })
-		{
-			GameObject island = Scene.Child(null, "Island");
-			island.transform.position = Plane.position + at;
-			island.AddComponent<MeshRenderer>();
-			Map.Islands.Add(island.transform);
-		}
-		MapIconManager icons = Scene.Add<MapIconManager>(map, "Icons");
-		Icons = icons.transform;
-		icons.SelfUITexture = icons.gameObject.AddComponent<UITexture>();
-		icons.SelfUITexture.width = 1280;
-		icons.SelfUITexture.height = 720;
-		icons.IconTemplate_Island = Engine.NewPrefab("Island Icon");
-		icons.IconTemplate_Island.AddComponent<UISprite>();
-		Scene.Add<UILabel>(icons.IconTemplate_Island, "Name");
-		icons.IconTemplate_Trail = Engine.NewPrefab("Trail Icon");
-		icons.IconTemplate_Trail.AddComponent<UISprite>();
-		foreach (BT b in new[] { BT.HideMap, BT.MapZoomIn, BT.MapZoomOut }) Scene.Button(map, b);
-		Scene.Button(NGUI_ScreenManager.Instance.HUD, BT.ShowMap);
-
+		Plane.position = Scene.Islands[0] - new Vector3(100, Scene.Islands[0].y - Plane.position.y, 100);
 		Scene.Tap(BT.ShowMap);
 		Host.Frames(1);
+		Map = MapCameraHandler.Instance;
+		Icons = MapIconManager.Instance.transform;
 	}
 
 	UISprite Icon(int i) { return Icons.GetChild(i).GetComponent<UISprite>(); }
@@ -79,7 +50,7 @@ public class MapTests : GameTest
 
 		Plane.position += new Vector3(0, 0, 10);
 		Host.Frames(2);
-		Assert.Equal(2, MapLineRendererManager.Instance.FlightPositions.Count);
+		Assert.Equal(3, MapLineRendererManager.Instance.FlightPositions.Count);
 		Assert.Equal("dot_white", Icon(3).spriteName);
 
 		Scene.Tap(BT.MapZoomOut);
