@@ -31,7 +31,7 @@ namespace UnityEngine
 		public bool MoveNext() { return keepWaiting; }
 		public void Reset() { }
 	}
-	public class AsyncOperation : YieldInstruction { public bool isDone; public float progress; public bool allowSceneActivation = true; }
+	public class AsyncOperation : YieldInstruction { public bool isDone; public float progress; }
 
 	public sealed class Coroutine : YieldInstruction
 	{

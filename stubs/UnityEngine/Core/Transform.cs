@@ -77,7 +77,6 @@ namespace UnityEngine
 			if (space == Space.Self) localRotation = localRotation * q; else rotation = q * rotation;
 		}
 		public void Rotate(float x, float y, float z, Space space = Space.Self) { Rotate(new Vector3(x, y, z), space); }
-		public void Translate(Vector3 v, Space space = Space.Self) { position += space == Space.Self ? TransformDirection(v) : v; }
 		public void LookAt(Transform target) { LookAt(target.position); }
 		public void LookAt(Vector3 p) { rotation = Quaternion.LookRotation(p - position); }
 	}
