@@ -39,7 +39,7 @@ static class Program
 		Show("brief: " + SetBriefText.Instance.BriefTitle.text + ": " + SetBriefText.Instance.BriefDescription.text.Trim());
 		scene.Tap(BT.StartLevel);
 		Host.Frames(5);
-		Show("level loaded");
+		Show("level loaded, " + (NGUI_ScreenManager.Instance.StolenGame.activeSelf ? "StolenGame shown: the licence check refuses this copy" : "Ingame shown"));
 		scene.Tap(BT.SelectControls, 1);
 		Host.Frames(2);
 		Show("button controls");
