@@ -44,7 +44,7 @@ public class AdsTests : AdServerTest
 	{
 		Start();
 		AdMob_Manager.Instance.Calls.Clear();
-		MenuTests.EnterLevel(Scene);
+		EnterLevel();
 		Assert.Equal(new[] { "HideBanner(False)", "LoadInterstitial(True)", "HideBanner(False)", "CancelInterstitial()" }, AdMob_Manager.Instance.Calls);
 		for (int restart = 1; restart <= 6; restart++)
 		{

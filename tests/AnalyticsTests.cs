@@ -30,7 +30,7 @@ public class AnalyticsTests : AdServerTest
 	public void LevelFailedAndPassedAreLoggedWithModeAndLevel()
 	{
 		Start();
-		MenuTests.EnterLevel(Scene);
+		EnterLevel();
 		foreach (Collider c in Object.FindObjectsOfType(typeof(Collider)))
 			if (c.name == "Ground") Prefabs.Touch(c.gameObject);
 		Host.Frames(5);

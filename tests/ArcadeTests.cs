@@ -13,13 +13,7 @@ public class ArcadeTests : GameTest
 	void Play(int controls = 1)
 	{
 		Start();
-		Scene.Tap(BT.GoGamemodeSelection);
-		Scene.Tap(BT.SelectGamemode, 0);
-		Host.Frames(2);
-		Scene.Tap(BT.SelectLevel, 1);
-		Host.Frames(3);
-		Scene.Tap(BT.StartLevel);
-		Host.Frames(5);
+		EnterLevel(0, 0);
 		Assert.True(NGUI_ScreenManager.Instance.IsOverlayVisible("ControlSelect"));
 		Scene.Tap(BT.SelectControls, controls);
 		Host.Seconds(1.2f, 0.1f);

@@ -11,29 +11,17 @@ public class CockpitTests : GameTest
 
 	GameObject Control(string name) { return Cockpit.transform.Find(name).gameObject; }
 
-	void Level(int mode)
-	{
-		Scene.Tap(BT.GoGamemodeSelection);
-		Scene.Tap(BT.SelectGamemode, mode);
-		Host.Frames(2);
-		Scene.Tap(BT.SelectLevel, 1);
-		Host.Frames(3);
-		Scene.Tap(BT.StartLevel);
-		Host.Frames(5);
-		if (NGUI_ScreenManager.Instance.IsOverlayVisible("ControlSelect")) Scene.Tap(BT.SelectControls, 1);
-	}
-
 	void Play(bool arcadeFirst = false)
 	{
 		Start();
 		if (arcadeFirst)
 		{
-			Level(0);
+			EnterLevel(0);
 			Host.Frames(2);
 			Scene.Tap(BT.IngamePause);
 			Scene.Tap(BT.GoMainMenu);
 		}
-		Level(2);
+		EnterLevel(2);
 		Plane = Cockpit_PlaneScript.Instance;
 		Cockpit = CockpitManager.Instance.Cockpit;
 		Prefabs.Grounded(true);

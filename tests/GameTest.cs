@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using BT = EventManager.ButtonType;
 
 // The engine is one global scene, so the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -15,6 +16,21 @@ public abstract class GameTest : IDisposable
 	protected Scene Start(bool adServer = false, SystemLanguage language = SystemLanguage.English)
 	{
 		return Scene = Scene.Start(Prefs, adServer, language);
+	}
+
+	// From the main menu into level 1 of a mode through the menu buttons, as the example plays; with controls 0 the
+	// control chooser is left open.
+	protected void EnterLevel(int mode = 0, int controls = 1)
+	{
+		Scene.Tap(BT.GoGamemodeSelection);
+		Scene.Tap(BT.SelectGamemode, mode);
+		Host.Frames(2);
+		Scene.Tap(BT.SelectLevel, 1);
+		Host.Frames(3);
+		Scene.Tap(BT.StartLevel);
+		Host.Frames(5);
+		if (controls > 0 && NGUI_ScreenManager.Instance.IsOverlayVisible("ControlSelect")) Scene.Tap(BT.SelectControls, controls);
+		Host.Frames(2);
 	}
 
 	public void Dispose()

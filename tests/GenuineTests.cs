@@ -9,7 +9,7 @@ public class GenuineTests : GameTest
 	{
 		lock (AdServer.Hits) AdServer.Hits.Clear();
 		Start(adServer: true);
-		MenuTests.EnterLevel(Scene);
+		EnterLevel();
 		Assert.False(Persistent.Instance.IsGenuine);
 		Assert.Equal("Ingame", GoogleAnalytics.Instance.Screens.Last());
 		Assert.True(NGUI_ScreenManager.Instance.StolenGame.activeSelf);

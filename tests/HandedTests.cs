@@ -18,7 +18,7 @@ public class HandedTests : GameTest
 		side.transform.localPosition = new Vector3(0.8f, 0, 0);
 		side.AddComponent<SetHandedEnable>();
 
-		MenuTests.EnterLevel(Scene);
+		EnterLevel();
 		Assert.Equal(0.2f, side.transform.localPosition.x, 4);
 
 		Scene.Tap(BT.IngamePause);

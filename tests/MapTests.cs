@@ -11,14 +11,7 @@ public class MapTests : GameTest
 	void ShowMap()
 	{
 		Start();
-		Scene.Tap(BT.GoGamemodeSelection);
-		Scene.Tap(BT.SelectGamemode, 0);
-		Host.Frames(2);
-		Scene.Tap(BT.SelectLevel, 1);
-		Host.Frames(3);
-		Scene.Tap(BT.StartLevel);
-		Host.Frames(5);
-		Scene.Tap(BT.SelectControls, 1);
+		EnterLevel();
 		Host.Seconds(1.2f, 0.1f);
 		Plane = Motorcycle_Controller.Instance.transform;
 		Plane.position = Scene.Islands[0] - new Vector3(100, Scene.Islands[0].y - Plane.position.y, 100);

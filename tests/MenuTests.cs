@@ -7,19 +7,6 @@ public class MenuTests : GameTest
 	static NGUI_ScreenManager Screens { get { return NGUI_ScreenManager.Instance; } }
 
 	// The taps of a player going from the main menu into level 1 of Training with button controls.
-	internal static void EnterLevel(Scene s)
-	{
-		s.Tap(BT.GoGamemodeSelection);
-		s.Tap(BT.SelectGamemode, 0);
-		Host.Frames(2);
-		s.Tap(BT.SelectLevel, 1);
-		Host.Frames(2);
-		s.Tap(BT.StartLevel);
-		Host.Frames(5);
-		s.Tap(BT.SelectControls, 1);
-		Host.Frames(2);
-	}
-
 	[Fact]
 	public void NewPlayerPlaysThroughTheMenus()
 	{

@@ -17,7 +17,7 @@ public class PauseTests : GameTest
 	public void BackButtonAndFocusLossPauseALevel()
 	{
 		Start();
-		MenuTests.EnterLevel(Scene);
+		EnterLevel();
 		Escape();
 		Host.Frames(2);
 		// The same press that pauses also brings the close prompt (see UpdateAndroidBAckButton).

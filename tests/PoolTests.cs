@@ -22,13 +22,7 @@ public class PoolTests : GameTest
 	public void PlaneStartsAtStartPointAndObstaclesSpawnAheadOnceAndAreRecycledBehind()
 	{
 		Start();
-		Scene.Tap(BT.GoGamemodeSelection);
-		Scene.Tap(BT.SelectGamemode, 0);
-		Host.Frames(2);
-		Scene.Tap(BT.SelectLevel, 1);
-		Host.Seconds(1);
-		Scene.Tap(BT.StartLevel);
-		Host.Frames(5);
+		EnterLevel(0, 0);
 		Assert.InRange(Vector3.Distance(StartPoint.self.transform.position, Motorcycle_Controller.Instance.transform.position), 0f, 0.05f);
 		Scene.Tap(BT.SelectControls, 1);
 		Host.Frames(2);

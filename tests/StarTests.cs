@@ -12,16 +12,8 @@ public class StarTests : GameTest
 	[Fact]
 	public void PassedLevelStarsSurviveRestart()
 	{
-		Scene s = Start();
-		s.Tap(BT.GoGamemodeSelection);
-		s.Tap(BT.SelectGamemode, 0);
-		Host.Frames(2);
-		s.Tap(BT.SelectLevel, 1);
-		Host.Seconds(5);
-		s.Tap(BT.StartLevel);
-		Host.Frames(5);
-		s.Tap(BT.SelectControls, 1);
-		Host.Frames(2);
+		Start();
+		EnterLevel();
 		for (int id = 0; GamemodeManager.Instance.IsPlaying; id++)
 		{
 			Motorcycle_Controller.Instance.body.transform.position = Prefabs.Loop(id).transform.position;
