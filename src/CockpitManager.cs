@@ -148,8 +148,8 @@ public class CockpitManager : MonoBehaviour
 			//Turn off the engines in case of empty fuel tank
 			if(FuelLevel <= 0.0f)
 			{
-				// Runs every frame while the tank is empty and the engine still counts as started.
-				Cockpit_PlaneScript.Instance.ToggleEngine(false);
+				// A forced stop locks the engine off, so the run ends once the plane is down and slow.
+				Cockpit_PlaneScript.Instance.ToggleEngine(true);
 				
 				TutorialManager.Instance.DisplaySuperBottomMessage(FPLocalization.Instance.GetTS("outOfFuel"), 2, 2, 5.0f);
 			}

@@ -72,6 +72,12 @@ public class MapCameraHandler : MonoBehaviour {
 		}
 	}
 	
+	// NGUI sends the map's drags here.
+	void OnDrag(Vector2 Delta)
+	{
+		MoveCam(Delta);
+	}
+	
 	public void MoveCam(Vector2 Delta)
 	{
 		// Pan distance scales with zoom, so a drag covers the same screen fraction at any zoom.

@@ -118,7 +118,7 @@ public class CockpitTests : GameTest
 	}
 
 	[Fact]
-	public void EmptyTankStopsTheEngineForGoodAndTurnsTheFuelLightRed()
+	public void EmptyTankStopsTheEngineForGoodTurnsTheFuelLightRedAndEndsTheRunOnceDownAndSlow()
 	{
 		Play();
 		TakeOff();
@@ -128,5 +128,7 @@ public class CockpitTests : GameTest
 		Assert.Equal(new Color(1f, 0f, 0f), CockpitManager.Instance.LowFuelIndicator.renderer.material.GetColor("_Color"));
 		Host.Tap(Control("Button_EngineToggle"));
 		Assert.False(Plane.EngineStarted);
+		Assert.True(NGUI_ScreenManager.Instance.IsOverlayVisible("LevelFailed"));
+		Assert.Equal("You ran out of fuel.", CrashReason.Instance.GetComponent<UILabel>().text);
 	}
 }

@@ -32,6 +32,10 @@ public class MapTests : GameTest
 		Assert.Equal(Plane.position.x, cam.x, 2);
 		Assert.Equal(Plane.position.z, cam.z, 2);
 		Assert.Equal(360f, Map.SelfCamera.orthographicSize);
+		Host.Drag(Map.gameObject, new Vector2(100, 50));
+		Assert.Equal(cam - new Vector3(100, 0, 50), Map.SelfCamera.transform.position);
+		Host.Drag(Map.gameObject, new Vector2(0, -50)); // outward past the upper limit: held
+		Assert.Equal(cam - new Vector3(100, 0, 50), Map.SelfCamera.transform.position);
 
 		Assert.True(Icon(0).gameObject.activeSelf);
 		Assert.False(Icon(1).gameObject.activeSelf);
