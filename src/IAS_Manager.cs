@@ -4,8 +4,8 @@ using System.Collections;
 using System.Collections.Generic;
 using SimpleJSON;
 
-// In-house ad banners: fetches the feed, loads one IASAdvert per active slot and keeps the main
-// and the backscreen banners apart (slot ids starting with "back" are backscreen ones).
+// In-house ad banners: fetches the feed, loads one IASAdvert per active slot with an image and
+// keeps the main and the backscreen banners apart (slot ids starting with "back" are backscreen ones).
 public class IAS_Manager : MonoBehaviour
 {
 	const string feedUrl = "http://ads.example/ias/feed.json";
@@ -72,7 +72,8 @@ public class IAS_Manager : MonoBehaviour
 
 		foreach (AdStruct slot in feed.slots)
 		{
-			if (!slot.active || string.IsNullOrEmpty(slot.slotid) || slot.slotid.StartsWith("back") != backscreen)
+			// A slot whose image IASAdvert would not download is left out, so the set does not wait on it.
+			if (!slot.active || string.IsNullOrEmpty(slot.slotid) || slot.slotid.StartsWith("back") != backscreen || slot.imgurl.IndexOf("http") < 0)
 				continue;
 			IASAdvert advert = gameObject.AddComponent<IASAdvert>();
 			advert.init(slot);
