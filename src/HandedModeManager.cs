@@ -24,8 +24,9 @@ public class HandedModeManager : MonoBehaviour {
 
 		foreach (UIWidget Widget in HandedSwitchingObjects) {
 			// Each widget is briefly activated so its anchors can be recomputed, then restored to
-			// this state.
-			bool wasEnabled = Widget.isActiveAndEnabled;
+			// its own state (a hidden parent screen does not count).
+			bool wasActive = Widget.gameObject.activeSelf;
+			bool wasEnabled = Widget.enabled;
 
 			Widget.gameObject.SetActive(true);
 			Widget.enabled = true;
@@ -50,7 +51,8 @@ public class HandedModeManager : MonoBehaviour {
 
 			Widget.UpdateAnchors();
 
-			Widget.gameObject.SetActive(wasEnabled);
+			Widget.enabled = wasEnabled;
+			Widget.gameObject.SetActive(wasActive);
 		}
 	}
 }
