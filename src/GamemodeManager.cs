@@ -343,6 +343,8 @@ public class GamemodeManager : MonoBehaviour {
 		
 		// The save slot is CurrentLevel-1, because levels are stored from 0.
 		StarManager.Instance.UpdateStarRating(CurrentGamemode, (CurrentLevel - 1), stars);
+		// Refreshes the stats bar, which the overlay filled before the rating was saved.
+		TopStatsManager.Instance.UpdateStats();
 		
 		//show stars
 		int Trophies_Needed_CurMode = StarManager.Instance.TotalCollectedStarCountMode[CurrentGamemode];

@@ -121,6 +121,23 @@ public class GamemodeTests : GameTest
 	}
 
 	[Fact]
+	public void LevelCompleteStatsBarCountsThatLevel()
+	{
+		Start();
+		for (int level = 1; level < 4; level++) StarManager.Instance.UpdateStarRating(0, level, 3);
+		EnterLevel();
+		for (int id = 0; GamemodeManager.Instance.IsPlaying; id++)
+		{
+			Motorcycle_Controller.Instance.body.transform.position = Prefabs.Loop(id).transform.position;
+			Prefabs.Touch(Prefabs.Loop(id).gameObject);
+			Host.Frames(10);
+		}
+		Assert.True(NGUI_ScreenManager.Instance.IsOverlayVisible("LevelComplete"));
+		Assert.Equal("[00EE00]12[-] / [E32D2A]120[-]", TopStatsManager.Instance.StarsEarnedValue.text);
+		Assert.Equal("[00EE00]3[-] / [E32D2A]4[-]", TopStatsManager.Instance.PlanesUnlockedValue.text);
+	}
+
+	[Fact]
 	public void StatsBarShowsTotalsWhenNoModeIsSet()
 	{
 		Start();
