@@ -6,19 +6,6 @@ using BT = EventManager.ButtonType;
 
 public class LocalizationTests : GameTest
 {
-	internal const string Salam = "سلام";
-
-	// No values-ar folder ships: the tests register one where Resources looks for it, made of the default file with
-	// Arabic-Indic digits, Arabic in one crash reason and the mode 0 level descriptions, and the keys the rules name.
-	internal static void RegisterArabic()
-	{
-		string xml = ((TextAsset)Resources.Load("Localization/values/strings", typeof(TextAsset))).text;
-		for (int d = 0; d < 10; d++) xml = xml.Replace("<item>" + d + "</item>", "<item>" + (char)(0x660 + d) + "</item>");
-		xml = xml.Replace("You crashed.", Salam).Replace("Fly through the loops and land on the island before time runs out.", Salam + " 12")
-			.Replace("</resources>", "<string name=\"arTest\">" + Salam + "</string><string name=\"toastRate\">" + Salam + "</string></resources>");
-		Resources.Register("Localization/values-ar/strings", new TextAsset(xml));
-	}
-
 	// An inactive object with its text component and the setter, set up, then activated (Awake, OnEnable).
 	static T Make<T, S>(Action<S> set) where T : Component where S : Component
 	{
@@ -30,16 +17,15 @@ public class LocalizationTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(SystemLanguage.English, "10", 0, "Helvetica Neue LT Com")]
-	[InlineData(SystemLanguage.Turkish, "10", 1, "Helvetica Neue LT Com")]
-	[InlineData(SystemLanguage.Arabic, "١٠", 2, "Traditional Arabic")]
-	public void MenuShowsStringsDigitsAndFontOfDeviceLanguage(SystemLanguage language, string ten, int fontId, string firstFont)
+	[InlineData(SystemLanguage.English, "10", "Original", 0, "Helvetica Neue LT Com")]
+	[InlineData(SystemLanguage.Turkish, "10", "Original", 1, "Helvetica Neue LT Com")]
+	[InlineData(SystemLanguage.Arabic, "١٠", "الأصلي", 2, "Traditional Arabic")]
+	public void MenuShowsStringsDigitsAndFontOfDeviceLanguage(SystemLanguage language, string ten, string original, int fontId, string firstFont)
 	{
-		RegisterArabic();
 		Start(language: language);
 		Scene.Tap(BT.GoGamemodeSelection);
 		Host.Frames(2);
-		Assert.Equal("[FFDDCC]" + ten + "[-] Original", Scene.Find(BT.SelectGamemode, 1).GetComponent<NGUI_MenuButtonHandler>().StarCount.text);
+		Assert.Equal("[FFDDCC]" + ten + "[-] " + ArabicFixer.Fix(original, true, true), Scene.Find(BT.SelectGamemode, 1).GetComponent<NGUI_MenuButtonHandler>().StarCount.text);
 		FPLocalization loc = FPLocalization.Instance;
 		Assert.Equal("Font " + fontId, loc.GetFont().name);
 		Assert.Equal(firstFont, loc.MainFont.fontNames[0]);
@@ -56,16 +42,15 @@ public class LocalizationTests : GameTest
 	}
 
 	[Fact]
-	public void ArabicIsReshapedButToastRateAndLevelDescriptionsStayAsWritten()
+	public void ShippedArabicIsReshapedButLevelDescriptionsStayAsWritten()
 	{
-		RegisterArabic();
 		Start(language: SystemLanguage.Arabic);
 		FPLocalization loc = FPLocalization.Instance;
-		Assert.NotEqual(Salam, ArabicFixer.Fix(Salam));
-		Assert.Equal(ArabicFixer.Fix(Salam, true, true), loc.GetTS("arTest"));
-		Assert.Equal(Salam, loc.GetTS("toastRate"));
-		Assert.Equal(ArabicFixer.Fix(Salam), loc.GetAS("crashReasons", 0));
-		Assert.Equal(Salam + " 12", loc.GetAS("levelDescription_mode0", 0));
+		Assert.NotEqual("نفد الوقود!", ArabicFixer.Fix("نفد الوقود!", true, true));
+		Assert.Equal(ArabicFixer.Fix("نفد الوقود!", true, true), loc.GetTS("outOfFuel"));
+		Assert.Equal(ArabicFixer.Fix("لقد تحطمت."), loc.GetAS("crashReasons", 0));
+		Assert.Equal(ArabicFixer.Fix("المرحلة ١٢"), loc.GetAS("levelTitles_mode0", 11));
+		Assert.Equal("طر عبر الحلقات واهبط على الجزيرة قبل أن ينتهي الوقت.", loc.GetAS("levelDescription_mode0", 0));
 	}
 
 	[Fact]
@@ -85,7 +70,6 @@ public class LocalizationTests : GameTest
 	[Fact]
 	public void StringSettersFillLabelsMeshesAndGUITexts()
 	{
-		RegisterArabic();
 		Start(language: SystemLanguage.Arabic);
 		PlayerPrefs.SetInt("controls_2", -1);
 		UILabel label = Make<UILabel, SetLanguageString>(s => { s.LocalizationName = "btnNextLevel"; s.forceUpper = true; s.GlobalPrepend = "1 "; s.GlobalAppend = " 2"; });
@@ -95,11 +79,11 @@ public class LocalizationTests : GameTest
 		digits.text = "#";
 		GUIText title = Make<GUIText, SetNewControlTitle>(s => { });
 		Host.Frames(1);
-		Assert.Equal("١ NEXT LEVEL ٢", label.text);
-		Assert.Equal("Left Handed", hand.text);
-		Assert.Equal("You landed too hard.", reason.text);
+		Assert.Equal("١ " + ArabicFixer.Fix("المرحلة التالية", true, true) + " ٢", label.text);
+		Assert.Equal(ArabicFixer.Fix("اليد اليسرى", true, true), hand.text);
+		Assert.Equal(ArabicFixer.Fix("هبطت بقوة شديدة."), reason.text);
 		Assert.Equal("#٣٠٥", digits.text);
-		Assert.Equal("Choose a control method", title.text);
+		Assert.Equal(ArabicFixer.Fix("اختر طريقة تحكم", true, true), title.text);
 	}
 
 	[Fact]

@@ -107,10 +107,9 @@ public class MessageTests : GameTest
 	[Fact]
 	public void ArabicBriefShowsReshapedAtOnce()
 	{
-		LocalizationTests.RegisterArabic();
 		Start(language: SystemLanguage.Arabic);
 		UILabel brief = OpenBrief(Scene);
-		Assert.Equal(ArabicFixer.Fix(LocalizationTests.Salam + " 12", true, true) + "\n", brief.text);
+		Assert.Equal(ArabicFixer.Fix("طر عبر الحلقات واهبط على الجزيرة قبل أن ينتهي الوقت.", true, true) + "\n", brief.text);
 		Assert.Equal(NGUIText.Alignment.Right, brief.alignment);
 	}
 }
