@@ -38,12 +38,7 @@ public class AnalyticsTests : AdServerTest
 
 		Scene.Tap(BT.RestartLevel);
 		Host.Frames(5);
-		for (int id = 0; Prefabs.Loop(id) != null && GamemodeManager.Instance.IsPlaying; id++)
-		{
-			Motorcycle_Controller.Instance.body.transform.position = Prefabs.Loop(id).transform.position;
-			Prefabs.Touch(Prefabs.Loop(id).gameObject);
-			Host.Frames(10);
-		}
+		FlyThroughLoops();
 		Assert.Equal("Level Passed|Gamemode 0|Level 1|0", GoogleAnalytics.Instance.Events.Last());
 	}
 

@@ -33,6 +33,17 @@ public abstract class GameTest : IDisposable
 		Host.Frames(2);
 	}
 
+	// Places the arcade plane at each hoop of the level in turn and delivers the trigger, until the level ends.
+	protected void FlyThroughLoops()
+	{
+		for (int id = 0; Prefabs.Loop(id) != null && GamemodeManager.Instance.IsPlaying; id++)
+		{
+			Motorcycle_Controller.Instance.body.transform.position = Prefabs.Loop(id).transform.position;
+			Prefabs.Touch(Prefabs.Loop(id).gameObject);
+			Host.Frames(10);
+		}
+	}
+
 	public void Dispose()
 	{
 		Engine.Reset();

@@ -126,12 +126,7 @@ public class GamemodeTests : GameTest
 		Start();
 		for (int level = 1; level < 4; level++) StarManager.Instance.UpdateStarRating(0, level, 3);
 		EnterLevel();
-		for (int id = 0; GamemodeManager.Instance.IsPlaying; id++)
-		{
-			Motorcycle_Controller.Instance.body.transform.position = Prefabs.Loop(id).transform.position;
-			Prefabs.Touch(Prefabs.Loop(id).gameObject);
-			Host.Frames(10);
-		}
+		FlyThroughLoops();
 		Assert.True(NGUI_ScreenManager.Instance.IsOverlayVisible("LevelComplete"));
 		Assert.Equal("[00EE00]12[-] / [E32D2A]120[-]", TopStatsManager.Instance.StarsEarnedValue.text);
 		Assert.Equal("[00EE00]3[-] / [E32D2A]4[-]", TopStatsManager.Instance.PlanesUnlockedValue.text);

@@ -14,12 +14,7 @@ public class StarTests : GameTest
 	{
 		Start();
 		EnterLevel();
-		for (int id = 0; GamemodeManager.Instance.IsPlaying; id++)
-		{
-			Motorcycle_Controller.Instance.body.transform.position = Prefabs.Loop(id).transform.position;
-			Prefabs.Touch(Prefabs.Loop(id).gameObject);
-			Host.Frames(10);
-		}
+		FlyThroughLoops();
 		Assert.Equal(3, StarManager.Instance.SaveData[0].LevelData[0].LevelStarRating);
 		Assert.Empty(Engine.Exceptions);
 
