@@ -38,16 +38,18 @@ public class HandedTests : GameTest
 		Host.Frames(5);
 		Assert.Equal(0.8f, side.transform.localPosition.x, 4);
 
-		// Switched back with H on the main menu, while the HUD is hidden: the next level shows the joystick and throttle.
+		// Switched back during a cockpit level, while the arcade HUD is hidden: the next arcade level shows the joystick and throttle.
 		Scene.Tap(BT.IngamePause);
 		Scene.Tap(BT.GoMainMenu);
-		Input.SetKey(KeyCode.H, true);
-		Host.Frames(1);
-		Input.SetKey(KeyCode.H, false);
-		Assert.Equal(1, Persistent.Instance.HandedMode);
+		EnterLevel(2);
+		Host.Tap(CockpitManager.Instance.Cockpit.transform.Find("Button_Pause").gameObject);
+		Scene.Tap(BT.SwitchHanded);
+		Assert.Equal(1, PlayerPrefs.GetInt("handed"));
+		Assert.Equal("Left Handed", Scene.Find(BT.SwitchHanded).GetComponent<NGUI_MenuButtonHandler>().HandedLabel.text);
 		Assert.Equal(1f, hint.transform.localScale.x);
 		Assert.Equal(0.1f, joystick.leftAnchor.relative, 4);
 		Assert.Equal(0.3f, joystick.rightAnchor.relative, 4);
+		Scene.Tap(BT.GoMainMenu);
 		EnterLevel();
 		Assert.True(Joystick_NGUI.Instance.gameObject.activeInHierarchy && Lever_NGUI.Instance.gameObject.activeInHierarchy);
 		Assert.False(hint.gameObject.activeSelf);
