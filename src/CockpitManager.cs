@@ -104,8 +104,8 @@ public class CockpitManager : MonoBehaviour
 		if(!isActive) return;
 		Cockpit_PlaneScript cps = Cockpit_PlaneScript.Instance;
 		
-		// Engine locked off on the ground at 5% of max speed or less ends the run.
-		if(cps.onGround && cps.EngineLockedOff && (cps.forwardSpeed / cps.maxSpeed) <= 0.05f)
+		// Engine locked off on the ground at 5% of max speed or less ends the run, once.
+		if(GamemodeManager.Instance.IsPlaying && cps.onGround && cps.EngineLockedOff && (cps.forwardSpeed / cps.maxSpeed) <= 0.05f)
 		{
 			BodyTrigger.Instance.doCrash(3);
 		}

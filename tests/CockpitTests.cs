@@ -130,5 +130,12 @@ public class CockpitTests : GameTest
 		Assert.False(Plane.EngineStarted);
 		Assert.True(NGUI_ScreenManager.Instance.IsOverlayVisible("LevelFailed"));
 		Assert.Equal("You ran out of fuel.", CrashReason.Instance.GetComponent<UILabel>().text);
+		Host.Seconds(2, 0.1f);
+		Assert.True(NGUI_ScreenManager.Instance.IsOverlayVisible("LevelFailed"));
+		Assert.Single(GoogleAnalytics.Instance.Events, e => e.StartsWith("Level Failed"));
+		Scene.Tap(BT.GoMainMenu);
+		EnterLevel(2);
+		Assert.True(NGUI_ScreenManager.Instance.IsOverlayVisible("HUD_Cockpit"));
+		Assert.False(NGUI_ScreenManager.Instance.IsOverlayVisible("LevelFailed") || NGUI_ScreenManager.Instance.IsOverlayVisible("ControlSelect"));
 	}
 }
