@@ -390,12 +390,11 @@ public class Cockpit_PlaneScript : MonoBehaviour {
 		// off by a forced stop.
 		if (CockpitManager.Instance.FuelLevel > 0 || (EngineStarted && !EngineLockedOff))
 		{
-			// A forced stop always turns the engine off and locks it, and leaves the sound
-			// untouched.
+			// A forced stop always turns the engine off and locks it; the sound follows the engine.
 			EngineStarted = ForceStop ? false : !EngineStarted;
 			EngineLockedOff = ForceStop;
 
-			if (!ForceStop)
+			if (EngineStarted != engineSource.isPlaying)
 			{
 				if (!engineSource.isPlaying)
 				{
@@ -434,7 +433,7 @@ public class Cockpit_PlaneScript : MonoBehaviour {
 
         UpdateAudioPitch();
 
-        if (!isControllable)
+        if (!isControllable && !crashed && GamemodeManager.Instance.IsPlaying && !GamemodeManager.Instance.IsLoading)
             GivePlayerControl();
 
         if (isControllable && !BodyTrigger.Instance.finished && !crashed)
@@ -1301,13 +1300,11 @@ public class Cockpit_PlaneScript : MonoBehaviour {
         }
 
         // A sink rate is flagged when the plane drops 1 or more world units between two physics
-        // steps. The alarm starts after 1 s of accumulated sinking at or below 500 altitude.
+        // steps. The alarm starts after 1 s of sinking without a break at or below 500 altitude.
         if (prevFixedAltitude - fixedAltitude >= 1)
         {
             if (altitude <= 500)
             {
-                // This timer is never reset in the code shown, so after the first second of
-                // sinking any later sink restarts the alarm at once.
                 hasBeenLossAltitudeWarn += Time.deltaTime;
                 if (hasBeenLossAltitudeWarn >= 1 && !LossAltWarnPlaying)
                 {
@@ -1317,10 +1314,14 @@ public class Cockpit_PlaneScript : MonoBehaviour {
             }
 
         }
-        else if (LossAltWarnPlaying)
+        else
         {
-            LossAltWarnPlaying = false;
-            SoundHandler.playClip(SoundHandler.self.clip_alarm, false);
+            hasBeenLossAltitudeWarn = 0;
+            if (LossAltWarnPlaying)
+            {
+                LossAltWarnPlaying = false;
+                SoundHandler.playClip(SoundHandler.self.clip_alarm, false);
+            }
         }
     }
 

@@ -87,10 +87,9 @@ public class GearStick_DrivingGear3D : MonoBehaviour {
 	}
 	
 	public void ResetPosition() {
-		// DefaultPercent holds the authored PercentMovement, but it goes in as a raw position, so
-		// it is clamped to between 0 and MoveDistance.
+		// DefaultPercent holds the authored PercentMovement, so it goes in as a percentage.
 		CurPos = DefaultPercent;
-		SetPosition(CurPos);
+		SetPosition(CurPos, true);
 	}
 	
 	public void SetPosition(Vector2 Position, bool IsPercentage = false) {
@@ -98,9 +97,10 @@ public class GearStick_DrivingGear3D : MonoBehaviour {
 			Position = new Vector2(Position.x * MoveDistance, 0);
 		}
 		
-		// The position is clamped to 0 to MoveDistance, so PercentMovement always stays between 0
-		// and 1.
+		// The position is clamped to 0 to MoveDistance and kept as CurPos, so PercentMovement always
+		// stays between 0 and 1 and a drag starts from where the lever is.
 		Position = new Vector2(Mathf.Clamp(Position.x, 0f, MoveDistance), 0f);
+		CurPos = Position;
 		PercentMovement = new Vector2(Position.x / MoveDistance, 0f);
 		
 		LeverObject.transform.localPosition = new Vector3(-Position.x, 0f, 0f);

@@ -91,12 +91,13 @@ public class GearStick_LandingGear3D : MonoBehaviour {
 
   /// <summary>
   /// Position is in local units unless IsPercentage, where 0..1 maps to 0..MoveDistance. The result
-  /// is always clamped to that range.
+  /// is always clamped to that range and kept as CurPos, where a drag goes on from.
   /// </summary>
   public void SetPosition(Vector2 Position, bool IsPercentage = false) {
 		if (IsPercentage) Position = new Vector2(0, Position.y * MoveDistance);
 
 		Position = new Vector2(0, Mathf.Clamp(Position.y, 0, MoveDistance));
+		CurPos = Position;
 		PercentMovement = new Vector2(Position.x/MoveDistance, Position.y/MoveDistance);
 
 		LeverObject.transform.localPosition = new Vector3(0, Position.y, 0);

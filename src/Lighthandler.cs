@@ -48,6 +48,6 @@ public class LightHandler : MonoBehaviour
 		FlashCounter = 0;
 		
 		if(SelfRenderer != null)
-		SelfRenderer.enabled = !State;
+		SelfRenderer.enabled = State;
 	}
 }

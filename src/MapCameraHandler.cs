@@ -106,7 +106,7 @@ public class MapCameraHandler : MonoBehaviour {
 		// map.
 		Vector2 ViewportPoint = SelfCamera.WorldToViewportPoint(Vector3.zero);
 		
-		float NewUVSize = MapIconManager.Instance.SelfUITexture.width/MapIconManager.Instance.SelfUITexture.height;
+		float NewUVSize = (float)MapIconManager.Instance.SelfUITexture.width/MapIconManager.Instance.SelfUITexture.height;
 		NewUVSize *= 1.35f;
 		
 		

@@ -35,12 +35,12 @@ public class MapLineRendererManager : MonoBehaviour {
 		PlayerThreeFlatPosition.y = 0;
 		
 		if(FlightPositions.Count <= 0 || Vector3.Distance(PlayerThreeFlatPosition, FlightPositions[0]) >= PointSpacing) {
-			// When DecayLimit changes at runtime, points beyond the new limit are dropped before
-			// the next insert.
+			// When DecayLimit changes at runtime, points from index DecayLimit - 1 on are dropped
+			// before the next insert.
 			if(DecayLimit != CachedDecayLimit) {
 				CachedDecayLimit = DecayLimit;
 				
-				for(int i = FlightPositions.Count - 1; i >= DecayLimit && i >= 0; i--) {
+				for(int i = FlightPositions.Count - 1; i >= DecayLimit - 1 && i >= 0; i--) {
 					FlightPositions.RemoveAt(i);
 				}
 			}

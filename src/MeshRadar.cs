@@ -101,6 +101,7 @@ public class MeshRadar : MonoBehaviour
         for (int i = 0; i < BlipData.Count; i++)
         {
             RemoveBlip(BlipData[i].BlipID);
+            Destroy(BlipData[i].BlipObject);
         }
 
         BlipData.Clear();

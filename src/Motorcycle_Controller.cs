@@ -683,8 +683,9 @@ public class Motorcycle_Controller : MonoBehaviour
 		}
 		UpdateAudioPitch();
 		
-		// Control is granted on the first physics step after the start block ends.
-		if(!isControllable)
+		// Control is granted on the first physics step after the start block ends, and not again
+		// once the run has crashed or ended.
+		if(!isControllable && !crashed && GamemodeManager.Instance.IsPlaying)
 		{
 			GivePlayerControl();
 		}
@@ -1044,9 +1045,8 @@ public class Motorcycle_Controller : MonoBehaviour
 			}
 			
 			// Only the first wheel whose ray hits contributes because of the break above, so
-			// foundSomething is 0 or 1. When nothing is hit off the ground, 0/0 gives NaN before
-			// the clamp.
-			altitude = Mathf.Clamp(onGround ? 0 : ((altitude / foundSomething) - 0.05f), 0, int.MaxValue);
+			// foundSomething is 0 or 1. When nothing is hit, the altitude stays zero.
+			altitude = Mathf.Clamp(onGround || foundSomething == 0 ? 0 : ((altitude / foundSomething) - 0.05f), 0, int.MaxValue);
 		}
 	}
 	
@@ -1197,7 +1197,7 @@ public class Motorcycle_Controller : MonoBehaviour
 			WingFlapTarget = WingFlapMax;
 		}
 		
-		WingFlapCurrent = WingFlapCurrent < WingFlapTarget ? WingFlapCurrent + (50 * Time.deltaTime) >= WingFlapTarget ? WingFlapTarget : WingFlapCurrent + (50 * Time.deltaTime) : WingFlapCurrent - (50 * Time.deltaTime) < WingFlapTarget? WingFlapTarget : WingFlapTarget + (50 * Time.deltaTime);
+		WingFlapCurrent = WingFlapCurrent < WingFlapTarget ? WingFlapCurrent + (50 * Time.deltaTime) >= WingFlapTarget ? WingFlapTarget : WingFlapCurrent + (50 * Time.deltaTime) : WingFlapCurrent - (50 * Time.deltaTime) < WingFlapTarget? WingFlapTarget : WingFlapCurrent - (50 * Time.deltaTime);
 
 		if(LastWingFlapCurrent != WingFlapCurrent)
 		{

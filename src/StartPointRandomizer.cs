@@ -8,8 +8,8 @@ public class StartPointRandomizer : MonoBehaviour {
     void Start () {
         if (StartPoints.Count > 0)
         {
-            // Rounding a float in 0..Count-1 makes the end indices half as likely.
-            int IndexUse = Mathf.RoundToInt(Random.Range(0f, StartPoints.Count - 1f));            
+            // The integer range leaves out its upper end, so each start point is equally likely.
+            int IndexUse = Random.Range(0, StartPoints.Count);            
             StartPoints[IndexUse].AddComponent<StartPoint>();
         }
 	}

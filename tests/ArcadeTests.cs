@@ -65,6 +65,12 @@ public class ArcadeTests : GameTest
 		Assert.Equal(0.6f, Controls.HorzAmount, 3);
 		Assert.True(Mathf.DeltaAngle(roll, Plane.getRollDegrees()) < 0f);
 		Host.DragEnd(joy);
+		// Out of the altitude rays' reach and back, the altitude shown follows the plane again.
+		Plane.body.transform.position += new Vector3(0, 1000, 0);
+		Host.Seconds(0.5f, 0.1f);
+		Plane.body.transform.position -= new Vector3(0, 1000, 0);
+		Host.Seconds(0.5f, 0.1f);
+		Assert.Matches(@" - Altitude: [1-9]\d*$", Top);
 
 		Pass(1);
 		Assert.StartsWith("Points: 0/3 - Time: ", Top);
@@ -182,6 +188,12 @@ public class ArcadeTests : GameTest
 		Assert.Equal(Color.green, blips[1].color);
 		int metres = int.Parse(distance.text.TrimEnd('m'));
 		Assert.InRange(metres, 95, 105);
+
+		// A restart clears the old level's blips, so the radar holds only the new level's.
+		Scene.Tap(BT.IngamePause);
+		Scene.Tap(BT.RestartLevel);
+		Host.Seconds(1.2f, 0.1f);
+		Assert.Equal(4, radar.childCount);
 	}
 
 	[Fact]

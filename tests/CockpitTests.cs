@@ -58,7 +58,7 @@ public class CockpitTests : GameTest
 		Assert.True(Cockpit.activeInHierarchy && Plane.onGround);
 		TakeOff();
 		Assert.True(Plane.EngineStarted && Plane.isDoorLocked);
-		Assert.False(Control("Light_door").GetComponent<Renderer>().enabled);
+		Assert.True(Control("Light_door").GetComponent<Renderer>().enabled);
 		Assert.Equal(0.9f, ControlManager.Instance.ThrottleAmount, 2);
 		Host.Seconds(1, 0.1f);
 		CockpitManager gauges = CockpitManager.Instance;
@@ -67,9 +67,17 @@ public class CockpitTests : GameTest
 		Assert.True(gauges.SpeedometerNeedle.transform.localEulerAngles.z > 5f);
 		Assert.InRange(gauges.FuelNeedle.transform.localEulerAngles.z, 10f, 50f);
 
+		// A short drag after a click goes on from where the click left the lever, so it snaps back there.
 		Host.Tap(Control("LandingGear"));
 		Assert.False(Plane.isLandingGearDown);
+		Host.Seconds(0.3f);
+		Host.Drag(Control("LandingGear"), new Vector2(0, -10));
+		Host.DragEnd(Control("LandingGear"));
+		Assert.False(Plane.isLandingGearDown);
 		Host.Tap(Control("DrivingGear"));
+		Assert.False(ControlManager.Instance.IsGearForward);
+		Host.Drag(Control("DrivingGear"), new Vector2(-10, 0));
+		Host.DragEnd(Control("DrivingGear"));
 		Assert.False(ControlManager.Instance.IsGearForward);
 		Host.Tap(Control("WiperSwitch"));
 		Host.Seconds(0.3f);
@@ -132,6 +140,7 @@ public class CockpitTests : GameTest
 		Assert.Equal("You ran out of fuel.", CrashReason.Instance.GetComponent<UILabel>().text);
 		Host.Seconds(2, 0.1f);
 		Assert.True(NGUI_ScreenManager.Instance.IsOverlayVisible("LevelFailed"));
+		Assert.False(Plane.isControllable);
 		Assert.Single(GoogleAnalytics.Instance.Events, e => e.StartsWith("Level Failed"));
 		Scene.Tap(BT.GoMainMenu);
 		EnterLevel(2);

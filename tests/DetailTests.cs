@@ -21,10 +21,11 @@ public class DetailTests : GameTest
 		Assert.False(lamp.enabled);
 		Host.Seconds(0.55f);
 		Assert.True(lamp.enabled);
+		lights.SetLight("lowalt", false);
+		Assert.False(lamp.enabled);
 		lights.SetLight("lowalt", true);
-		Assert.False(lamp.enabled);
 		Host.Seconds(1.5f);
-		Assert.False(lamp.enabled);
+		Assert.True(lamp.enabled);
 	}
 
 	[Fact]

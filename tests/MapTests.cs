@@ -34,6 +34,9 @@ public class MapTests : GameTest
 		Assert.Equal(360f, Map.SelfCamera.orthographicSize);
 		Host.Drag(Map.gameObject, new Vector2(100, 50));
 		Assert.Equal(cam - new Vector3(100, 0, 50), Map.SelfCamera.transform.position);
+		// The water scrolls with the map, its vertical offset scaled by the 16:9 map texture's aspect.
+		Vector3 origin = Map.SelfCamera.WorldToViewportPoint(Vector3.zero);
+		Assert.Equal(origin.y * -1.5f * (1280f / 720f * 1.35f) * (10f / Map.ScreenMulti), Map.MapWaterObject.renderer.material.mainTextureOffset.y, 3);
 		Host.Drag(Map.gameObject, new Vector2(0, -50)); // outward past the upper limit: held
 		Assert.Equal(cam - new Vector3(100, 0, 50), Map.SelfCamera.transform.position);
 
