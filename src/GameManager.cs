@@ -68,8 +68,8 @@ public class GameManager : MonoBehaviour
 
 		wwwJSON.Dispose();
 
-		// Starts at 1, so slot 0 gets a link but never a texture. Images load one after another.
-		for (int ii=1; ii < preBannerImageURL.Length; ++ii)
+		// Images load one after another.
+		for (int ii=0; ii < preBannerImageURL.Length; ++ii)
 		{
 			WWW wwwImage = new WWW(preBannerImageURL[ii]);
 			yield return wwwImage;

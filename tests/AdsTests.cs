@@ -13,12 +13,12 @@ public class AdsTests : AdServerTest
 		Until(() => gm.GetPreBannerTexture(3) != null);
 		for (int i = 0; i < 4; i++)
 			Assert.Equal("https://play.google.com/store/apps/details?id=com.example.game" + i, gm.GetPreAdURL(i));
-		// Slot 0 gets its link but never an image.
-		Assert.Null(gm.GetPreBannerTexture(0));
+		// The default ID is slot 0, which gets its image as the others do.
+		Assert.NotNull(gm.GetPreBannerTexture());
 		Assert.NotNull(gm.GetPreBannerTexture(1));
 		Assert.NotNull(gm.GetPreBannerTexture(2));
-		Assert.True(Hit("/img/pre1.png") && Hit("/img/pre3.png"));
-		Assert.False(Hit(".png?") || Hit("pre0"));
+		Assert.True(Hit("/img/pre0.png") && Hit("/img/pre1.png") && Hit("/img/pre3.png"));
+		Assert.False(Hit(".png?"));
 	}
 
 	[Fact]
