@@ -37,8 +37,8 @@ public class PauseGame : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// When not yet paused, a living player gets the pause overlay, and this same press then
-	/// reaches the paused check below and also adds the close prompt.
+	/// When not yet paused, a living player gets the pause overlay; a press while already paused
+	/// adds the close prompt.
 	/// </summary>
 	void UpdateAndroidBAckButton () 
 	{
@@ -57,7 +57,7 @@ public class PauseGame : MonoBehaviour {
 			}
 			
 			//pre close
-			if(isNowPaused == true)
+			else if(isNowPaused == true)
 			{
 				NGUI_ScreenManager.Instance.AddOverlayScreen("Preclose");
 				

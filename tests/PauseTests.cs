@@ -20,10 +20,9 @@ public class PauseTests : GameTest
 		EnterLevel();
 		Escape();
 		Host.Frames(2);
-		// The same press that pauses also brings the close prompt (see UpdateAndroidBAckButton).
-		Assert.True(Screens.IsOverlayVisible("IngamePause") && Screens.IsOverlayVisible("Preclose"));
+		// The press that pauses brings no close prompt; the next press does.
+		Assert.True(Screens.IsOverlayVisible("IngamePause") && !Screens.IsOverlayVisible("Preclose"));
 		Assert.Equal(0f, Time.timeScale);
-		Scene.Tap(BT.ExitCancel);
 		Escape();
 		Assert.True(Screens.IsOverlayVisible("Preclose"));
 		Scene.Tap(BT.ExitCancel);
