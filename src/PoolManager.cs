@@ -64,13 +64,15 @@ public class PoolManager : MonoBehaviour
 					{
 						if (pooledObjects[0][0] != null) 
 						{
-							killGameObject(pooledObjects[0][0]);
+							GameObject.DestroyImmediate(pooledObjects[0][0]);
 						}
 						pooledObjects[0].RemoveAt(0);
 					}
 				}
 				pooledObjects.RemoveAt(0);
 			}
+			// With no pools left, no name is pooled any more.
+			pooledNames = null;
 		}
 	}
 
@@ -163,9 +165,16 @@ public class PoolManager : MonoBehaviour
 	{
 		if (inObj != null)
 		{
+			// Only the children go back to their pools or are destroyed; the object itself stays.
+			if (childrenOnly)
+			{
+				for (int i = inObj.transform.childCount - 1; i >= 0; i--)
+					killGameObject(inObj.transform.GetChild(i).gameObject);
+				return;
+			}
 			// Suffixes are stripped so the name matches its pool list entry.
 			string currentName = inObj.name.Replace("_POOL","").Replace("(Clone)","").Replace("_REPOOL", "");
-			int indexOfObject = pooledNames.IndexOf(currentName);
+			int indexOfObject = (pooledNames == null) ? -1 : pooledNames.IndexOf(currentName);
 			if (indexOfObject > -1)
 			{
 				// An object already in its pool is left alone rather than added twice.

@@ -75,6 +75,14 @@ public class PoolTests : GameTest
 		PoolManager.killGameObject(c);
 		Assert.True(c == null);
 		Assert.Equal(3, pool.Count);
+
+		// Cleanup destroys what the pools hold; an object handed out before is destroyed when killed after.
+		GameObject d = PoolManager.make("radarsphere");
+		List<GameObject> held = pool.ToList();
+		PoolManager.cleanup();
+		Assert.All(held, o => Assert.True(o == null));
+		PoolManager.killGameObject(d);
+		Assert.True(d == null);
 	}
 
 	// Eight slots 12.5 apart from 20 into the block; the slot after a "steelbarlong" stays empty; no blocks below 0.
