@@ -69,7 +69,7 @@ public class ControlManager : MonoBehaviour {
 	}
 	
 	bool IsCockpit() {
-		return GamemodeManager.Instance.ModeInfo[GamemodeManager.Instance.CurrentGamemode].PlaneType == 2;
+		return GamemodeManager.Instance.CurrentGamemode >= 0 && GamemodeManager.Instance.ModeInfo[GamemodeManager.Instance.CurrentGamemode].PlaneType == 2;
 	}
 	
 	public void SetGear(bool Forward) {

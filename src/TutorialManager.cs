@@ -89,14 +89,14 @@ public class TutorialManager : MonoBehaviour {
 			ScheduledRemoval[i].RemTime -= Time.deltaTime;
 			if (ScheduledRemoval[i].RemTime <= 0) {
 				RemoveTutorial(ScheduledRemoval[i].TutorialID, ScheduledRemoval[i].ModeID);
-				ScheduledRemoval.RemoveAt(i);
+				ScheduledRemoval.RemoveAt(i--);
 			}
 		}
 		
 		// Only the current mode's super-bottom timer counts down. Other modes keep their remaining
-		// time.
+		// time, and with no mode set (-1) none counts down.
 		int CurMode = GamemodeManager.Instance.CurrentGamemode;
-		if (ModeTutorialData[CurMode].SuperBottomActive && ModeTutorialData[CurMode].IsSuperBottomTimed) {
+		if (CurMode >= 0 && ModeTutorialData[CurMode].SuperBottomActive && ModeTutorialData[CurMode].IsSuperBottomTimed) {
 			ModeTutorialData[CurMode].CurSuperBottomTimeRem -= Time.deltaTime;
 			
 			if (ModeTutorialData[CurMode].CurSuperBottomTimeRem <= 0f) {

@@ -53,6 +53,10 @@ public class MessageTests : GameTest
 		Host.Seconds(0.6f);
 		Assert.False(timed.activeSelf);
 		Assert.True(untimed.activeSelf);
+		// With no mode set (the totals state) the frames run on without error.
+		GamemodeManager.Instance.SetMode(-1);
+		Host.Frames(2);
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
