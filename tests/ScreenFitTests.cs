@@ -24,10 +24,10 @@ public class ScreenFitTests : GameTest, IDisposable
 		FixRatio panel = Scene.Add<FixRatio>(null, "Panel");
 		panel.transform.localScale = new Vector3(2, 1, 5);
 		Host.Frames(1);
-		Assert.Equal(new Vector3(2, 2 * 1280 / 720f, 1), panel.transform.localScale);
+		Assert.Equal(new Vector3(2, 1280 / 720f, 5), panel.transform.localScale);
 		Fit(1024, 768);
 		Host.Frames(1);
-		Assert.Equal(new Vector3(2, 2 * 1024 / 768f, 1), panel.transform.localScale);
+		Assert.Equal(new Vector3(2, 1024 / 768f, 5), panel.transform.localScale);
 	}
 
 	// Linear in the aspect: 1:1 gives 0.6, 2:1 gives 1.15, wider extrapolates.
