@@ -23,7 +23,7 @@ public class SubText : MonoBehaviour {
 		foo.transform.localPosition = transform.localPosition;
 		foo.transform.localScale = transform.localScale;
 		if(transform.parent != null)
-			foo.transform.parent = transform.parent;
+			foo.transform.SetParent(transform.parent, false);
 		
 		text_sub = foo.AddComponent<GUIText>();
 

@@ -174,8 +174,11 @@ public class DetailTests : GameTest
 		Material dark = new Material("dark");
 		Resources.Register("mat_magistral_black", dark);
 		GameObject hud = Scene.Child(null, "HUD");
+		hud.transform.localPosition = new Vector3(3, 2, 0);
+		hud.transform.localScale = new Vector3(2, 2, 1);
 		GameObject g = Scene.Child(hud, "Score", false);
 		g.transform.localPosition = new Vector3(0.5f, 0.5f, 1);
+		g.transform.localScale = new Vector3(0.5f, 0.5f, 1);
 		GUIText main = g.AddComponent<GUIText>();
 		main.text = "Score";
 		main.fontSize = 30;
@@ -184,6 +187,7 @@ public class DetailTests : GameTest
 		GUIText sub = hud.transform.Find("sub").GetComponent<GUIText>();
 		Assert.True(sub.text == "Score" && sub.fontSize == 30 && sub.material == dark);
 		Assert.Equal(new Vector3(0.502f, 0.498f, 0.998f), sub.transform.localPosition);
+		Assert.Equal(g.transform.localScale, sub.transform.localScale);
 	}
 
 	// Bobs 0.05 at sin(3t) and spins 120 degrees a second; the water's alpha swings 0.074 around 0.6.
