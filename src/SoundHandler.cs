@@ -108,12 +108,12 @@ public class SoundHandler : MonoBehaviour {
 		if(isOverride || !IsAudioMuted){
 			if(sources!=null){
 				foreach(AudioSource setSound in sources){
-					setSound.mute = !IsEnabled;
+					if(setSound!=null) setSound.mute = !IsEnabled;
 				}
 			}
 			if(chatterSources!=null){
 				foreach (AudioSource setSound in chatterSources) {
-					setSound.mute = !IsEnabled;
+					if(setSound!=null) setSound.mute = !IsEnabled;
 				}
 			}			
 			StopAllSounds();			
@@ -133,12 +133,12 @@ public class SoundHandler : MonoBehaviour {
 	public static void StopAllSounds(){
 		if(sources!=null){
 			foreach(AudioSource stopSound in sources){
-				stopSound.Stop();
+				if(stopSound!=null) stopSound.Stop();
 			}
 		}
 		if(chatterSources!=null){
 			foreach(AudioSource stopSound in chatterSources){
-				stopSound.Stop();
+				if(stopSound!=null) stopSound.Stop();
 			}
 		}
 	}
