@@ -131,6 +131,7 @@ public class FPLocalization : MonoBehaviour {
 		if(Instance) {
 			Debug.LogWarning("You have multiple Localization scripts in your scene!");
 			Destroy(gameObject);
+			return;
 		} else {
 			Instance = this;
 		}
@@ -287,7 +288,7 @@ public class FPLocalization : MonoBehaviour {
 				ISOValue = "fo";
 				break;
 			case "finnish":
-				ISOValue = "fl";
+				ISOValue = "fi";
 				break;
 			case "french":
 				ISOValue = "fr";
@@ -344,7 +345,7 @@ public class FPLocalization : MonoBehaviour {
 				ISOValue = "sk";
 				break;
 			case "slovenian":
-				ISOValue = "si";
+				ISOValue = "sl";
 				break;
 			case "spanish":
 				ISOValue = "es";
@@ -362,7 +363,7 @@ public class FPLocalization : MonoBehaviour {
 				ISOValue = "uk";
 				break;
 			case "vietnamese":
-				ISOValue = "vo";
+				ISOValue = "vi";
 				break;
 			case "unknown":
 				ISOValue = "";
@@ -402,7 +403,7 @@ public class FPLocalization : MonoBehaviour {
 			case "en":	//English
 			case "et":	//Estonian
 			case "fo":	//Faroese
-			case "fl":	//Flemish?
+			case "fi":	//Finnish
 			case "fr":	//French
 			case "de":	//German
 			case "el":	//Greek
@@ -419,11 +420,11 @@ public class FPLocalization : MonoBehaviour {
 			case "ru":	//Russian
 			case "sh":	//Serbian
 			case "sk":	//Slovak
-			case "si":	//Slovenian
+			case "sl":	//Slovenian
 			case "es":	//Spanish
 			case "sv":	//Swedish
 			case "uk":	//Ukranian
-			case "vo":	//Volapuk
+			case "vi":	//Vietnamese
 			case "hu":	//Hungarian
 			case "it":	//Italian
 			// Every language not listed below uses font slot 0.
