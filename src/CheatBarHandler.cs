@@ -32,7 +32,7 @@ public class CheatBarHandler : MonoBehaviour
 			if(IsCheatActive())
 			{
 				GoogleAnalytics.Instance.LogEvent("Cheats", "Mode (" + GMMan.CurrentGamemode + ")", "Activated", 0);
-				MessagePop.Instance.DisplayMessage(FPLoc.GetTS(SelectedCheatName() + "CheatTitle") + " " + FPLoc.GetTS("activated"), FPLoc.GetTS("boostCheatDescription"));
+				MessagePop.Instance.DisplayMessage(FPLoc.GetTS(SelectedCheatName() + "CheatTitle") + " " + FPLoc.GetTS("activated"), FPLoc.GetTS(SelectedCheatName() + "CheatDescription"));
 			}
 			else
 			{
