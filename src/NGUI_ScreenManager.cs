@@ -373,6 +373,8 @@ public class NGUI_ScreenManager : MonoBehaviour
                     BottomAd.SetActive(false);
                     break;
             }
+
+            Persistent.Instance.UnLockOrientation();
         }
 
         // Recursion depth equals the overlay count, one entry removed per call.
