@@ -26,9 +26,8 @@ public class FixRatio : MonoBehaviour
 		if(frameCount%5==0)
 		{
 		float currentRatio = (float)Screen.width/(float)Screen.height;
-		// Example: start scale 2x1 gives ratio 0.5; on a 1920x1080 screen yScale = (2*0.5)*1.78 ≈
-		// 1.78.
-		float yScale = (originalX*originalRatio)*currentRatio;
+		// Example: start scale 2x1; on a 1920x1080 screen yScale = 1*1.78 ≈ 1.78.
+		float yScale = originalY*currentRatio;
 		transform.localScale = new Vector3(transform.localScale.x, yScale, transform.localScale.z);
 		}
 	}
