@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using BT = EventManager.ButtonType;
 
-// Job 8: an arcade level (PlaneType 1) played through the menus, HUD and level triggers.
+// An arcade level (PlaneType 1) played through the menus, HUD and level triggers.
 public class ArcadeTests : GameTest
 {
 	Motorcycle_Controller Plane;

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using BT = EventManager.ButtonType;
 
-// Job 9: a cockpit level (PlaneType 2) flown with the 3D cockpit controls.
+// A cockpit level (PlaneType 2) flown with the 3D cockpit controls.
 public class CockpitTests : GameTest
 {
 	Cockpit_PlaneScript Plane;

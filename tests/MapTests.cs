@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using BT = EventManager.ButtonType;
 
-// Job 10: the map overlay over an arcade level.
+// The map overlay over an arcade level.
 public class MapTests : GameTest
 {
 	MapCameraHandler Map;
