@@ -19,12 +19,12 @@ public class mobileControlsCS : MonoBehaviour
 	private float ratioYsize;
 	private float ratioYsizeBrake;
 	private float ratioYposBrake;
-	private float rationXposThrottle;
-	private float rationXposbrake;
+	private float ratioXposThrottle;
+	private float ratioXposbrake;
 	private float ratioSizeArrows;
-	private float rationYPosArrows;
-	private float rationXPosLeftArrow;
-	private float rationXPosRightArrow;
+	private float ratioYPosArrows;
+	private float ratioXPosLeftArrow;
+	private float ratioXPosRightArrow;
 	private float ratioYPositionUpArrow;
 	private float ratioXPositionUpArrow;
 	private float ratioYPosThrottle;
@@ -77,29 +77,29 @@ public class mobileControlsCS : MonoBehaviour
 		exit = GameObject.Find("esc");
 		// Widths and x positions scale with Screen.width/1024, heights and y with
 		// Screen.height/768. Example: on 2048x1536 the arrows are 240 wide.
-		ratioSizeArrows = Screen.width * 120f / 1024f;
-		rationYPosArrows = Screen.height * 22f / 768f;
-		ratioYposBrake = Screen.height * 150f / 768f;
-		ratioYPositionUpArrow = Screen.height * 150f / 768f;
-		ratioXPositionUpArrow = Screen.width * 90f / 1024f;
-		ratioYPosThrottle = Screen.height * 20f / 768f;
+		ratioSizeArrows = Screen.width * standardSizeArrows / 1024f;
+		ratioYPosArrows = Screen.height * standardyPosArrows / 768f;
+		ratioYposBrake = Screen.height * standardyPosbrake / 768f;
+		ratioYPositionUpArrow = Screen.height * standardUpArrowYPos / 768f;
+		ratioXPositionUpArrow = Screen.width * standardUpArrowXPos / 1024f;
+		ratioYPosThrottle = Screen.height * standardyPosThrottle / 768f;
 		// Undo and exit are square, sized from height only, so they keep their shape on wide
 		// screens.
-		ratioUndoSize = Screen.height * 95f / 768f;
-		ratioXsize = Screen.width * 110f / 1024f;
-		ratioYsize = Screen.height * 120f / 768f;
-		ratioYsizeBrake = Screen.height * 120f / 768f;
-		rationXposThrottle = Screen.width * 878.6f / 1024f;
-		rationXposbrake = Screen.width * 878.6f / 1024f;
-		rationXPosLeftArrow = Screen.width * 15f / 1024f;
-		rationXPosRightArrow = Screen.width * 170f / 1024f;
-		throttle.GetComponent<GUITexture>().pixelInset = new Rect(rationXposThrottle, ratioYPosThrottle, ratioXsize, ratioYsize);
-		brake.GetComponent<GUITexture>().pixelInset = new Rect(rationXposbrake, ratioYposBrake, ratioXsize, ratioYsize);
+		ratioUndoSize = Screen.height * standardUndoSize / 768f;
+		ratioXsize = Screen.width * standardWidthSizebrakeAndThrottle / 1024f;
+		ratioYsize = Screen.height * standardHeightSizeThrottle / 768f;
+		ratioYsizeBrake = Screen.height * standardHeightSizebrake / 768f;
+		ratioXposThrottle = Screen.width * standardxPosThrottle / 1024f;
+		ratioXposbrake = Screen.width * standardxPosbrake / 1024f;
+		ratioXPosLeftArrow = Screen.width * standardxPosLeftArrows / 1024f;
+		ratioXPosRightArrow = Screen.width * standardxPosRightArrows / 1024f;
+		throttle.GetComponent<GUITexture>().pixelInset = new Rect(ratioXposThrottle, ratioYPosThrottle, ratioXsize, ratioYsize);
+		brake.GetComponent<GUITexture>().pixelInset = new Rect(ratioXposbrake, ratioYposBrake, ratioXsize, ratioYsize);
 		jump.GetComponent<GUITexture>().pixelInset = new Rect(ratioXPositionUpArrow, ratioYPositionUpArrow, ratioSizeArrows, ratioSizeArrows);
-		left.GetComponent<GUITexture>().pixelInset = new Rect(rationXPosLeftArrow, rationYPosArrows, ratioSizeArrows, ratioSizeArrows);
-		right.GetComponent<GUITexture>().pixelInset = new Rect(rationXPosRightArrow, rationYPosArrows, ratioSizeArrows, ratioSizeArrows);
-		ratioUndoYPos = Screen.height * 670.9f / 768f;
-		ratioUndoXPos = Screen.width * 908.6f / 1024f;
+		left.GetComponent<GUITexture>().pixelInset = new Rect(ratioXPosLeftArrow, ratioYPosArrows, ratioSizeArrows, ratioSizeArrows);
+		right.GetComponent<GUITexture>().pixelInset = new Rect(ratioXPosRightArrow, ratioYPosArrows, ratioSizeArrows, ratioSizeArrows);
+		ratioUndoYPos = Screen.height * standardUndoYPos / 768f;
+		ratioUndoXPos = Screen.width * standardUndoXPos / 1024f;
 		undo.GetComponent<GUITexture>().pixelInset = new Rect(ratioUndoXPos, ratioUndoYPos, ratioUndoSize, ratioUndoSize);
 		// The exit button keeps a fixed 20-pixel x offset and is not scaled.
 		exit.GetComponent<GUITexture>().pixelInset = new Rect(20f, ratioUndoYPos, ratioUndoSize, ratioUndoSize);
