@@ -8,8 +8,6 @@ public class SendToast : MonoBehaviour
 {
 	public string localizationName;
 
-	public SendToast() { }
-
 	private void OnTriggerEnter(Collider CollisionObj)
 	{
 		// Only objects on layer 8 set this off.

@@ -20,8 +20,6 @@ public class SetBriefText : MonoBehaviour
 	private float SecondsBetweenLetter = 0.03f;
 	private float SecondsBetweenAudio = 0.09f;
 
-	public SetBriefText() { }
-
 	private void Awake()
 	{
 		SetBriefText.Instance = this;

@@ -4,8 +4,6 @@ public class SetCullRanges : MonoBehaviour
 {
 	public Camera SelfCamera;
 	public int MinorObjectViewDistance = 200;
-	
-	public SetCullRanges() { }
 
 	private void Start()
 	{

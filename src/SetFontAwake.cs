@@ -9,8 +9,6 @@ public class SetFontAwake : MonoBehaviour
 	public bool IsMeshText;
 	public bool PushDownOther;
 	public float PushDownVal = 0.1f;
-	
-	public SetFontAwake() { }
 
 	private void Awake()
 	{

@@ -6,8 +6,6 @@ using UnityEngine;
 public class SetHandedEnable : MonoBehaviour
 {
 	private Vector3 StartingPosition;
-	
-	public SetHandedEnable() { }
 
 	private void Awake()
 	{

@@ -12,8 +12,6 @@ public class SetLanguageArrayString : MonoBehaviour
 	private GUIText Text;
 	private TextMesh Mesh;
 
-	public SetLanguageArrayString() { }
-
 	private void Awake()
 	{
 		if (!this.isMesh)

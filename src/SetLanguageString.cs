@@ -17,8 +17,6 @@ public class SetLanguageString : MonoBehaviour
 	private UILabel Text;
 	private TextMesh Mesh;
 
-	public SetLanguageString() { }
-
 	private void Awake()
 	{
 		if (!this.isMesh)

@@ -2,8 +2,6 @@ using UnityEngine;
 
 public class SetNewControlTitle : MonoBehaviour
 {
-	public SetNewControlTitle() { }
-
 	private void OnEnable()
 	{
 		string LocalizationString = string.Empty;

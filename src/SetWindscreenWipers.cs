@@ -5,8 +5,6 @@ public class SetWindscreenWipers : MonoBehaviour
 	public static SetWindscreenWipers Instance;
 	public GameObject WiperDial;
 	private int CurMode;
-	
-	public SetWindscreenWipers() { }
 
 	private void Awake()
 	{

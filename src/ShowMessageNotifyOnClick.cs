@@ -4,8 +4,6 @@ public class ShowMessageNotifyOnClick : MonoBehaviour
 {
 	public string Title;
 	public string Message;
-	
-	public ShowMessageNotifyOnClick() { }
 
 	private void OnClick()
 	{

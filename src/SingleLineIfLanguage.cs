@@ -4,8 +4,6 @@ public class SingleLineIfLanguage : MonoBehaviour
 {
 	private UILabel SelfUILabel;
 
-	public SingleLineIfLanguage() { }
-
 	private void Awake()
 	{
 		this.SelfUILabel = this.GetComponent<UILabel>();

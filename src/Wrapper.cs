@@ -18,8 +18,6 @@ public class Wrapper : MonoBehaviour
 	public static bool last_was_long = false;
 	private float lastBikePos;
 	public static List<float> addedRegions;
-	
-	public Wrapper() { }
 
 	private void Awake()
 	{

@@ -7,8 +7,6 @@ public class backGroundScript : MonoBehaviour
 {
 	private static bool created = false;
 
-	public backGroundScript() { }
-
 	private void Awake()
 	{
 		if (!created)

@@ -8,8 +8,6 @@ public class cObject : MonoBehaviour
 	public bool flagged;
 	public float delta;
 
-	public cObject() { }
-
 	private void Awake() { }
 
 	private void Start() { }

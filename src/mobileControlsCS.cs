@@ -45,8 +45,6 @@ public class mobileControlsCS : MonoBehaviour
 	private const float standardxPosRightArrows = 170f;
 	private const float standardyPosArrows = 22f;
 	public static mobileControlsCS self;
-	
-	public mobileControlsCS() { }
 
 	private void Start()
 	{
