@@ -49,7 +49,7 @@ public class Wrapper : MonoBehaviour
 			{
 				foreach (cObject item in list)
 				{
-					if (!(item != null))
+					if (item == null)
 					{
 						continue;
 					}
@@ -65,14 +65,14 @@ public class Wrapper : MonoBehaviour
 				// destroyed (null) entries are dropped too.
 				for (int i = list.Count - 1; i > -1; i--)
 				{
-					cObject cObject = list[i];
-					if (cObject != null)
+					cObject item = list[i];
+					if (item != null)
 					{
-						if (!cObject.flagged)
+						if (!item.flagged)
 						{
 							continue;
 						}
-						PoolManager.killGameObject(cObject.gameObject, false);
+						PoolManager.killGameObject(item.gameObject, false);
 					}
 					list.RemoveAt(i);
 				}
@@ -80,17 +80,17 @@ public class Wrapper : MonoBehaviour
 			if (spawnRandomStuff)
 			{
 				float vehiclePos = Motorcycle_Controller.Instance.vehiclePos;
-				float num = vehiclePos % 100f;
-				float num2 = this.lastBikePos % 100f;
+				float blockPos = vehiclePos % 100f;
+				float lastBlockPos = this.lastBikePos % 100f;
 				// Fires once when the bike crosses 80 within a block, comparing against last
 				// frame. Example: crossing 180 spawns the block at floor(200/100)*100 = 200.
-				if (num > 80f && num2 <= 80f)
+				if (blockPos > 80f && lastBlockPos <= 80f)
 				{
 					float inPos = Mathf.Floor((vehiclePos + 20f) / 100f) * 100f;
 					Wrapper.spawnFrom(inPos);
 				}
 				// Crossing 50 within a block moves the ground.
-				if (num > 50f && num2 <= 50f)
+				if (blockPos > 50f && lastBlockPos <= 50f)
 				{
 					this.updateGround();
 				}
@@ -106,10 +106,10 @@ public class Wrapper : MonoBehaviour
 		{
 			// Example: bike at 237 gives tiles centred at 250 and 350, so the next block is
 			// already covered.
-			float num = Mathf.Floor(Motorcycle_Controller.Instance.vehiclePos / 100f) * 100f;
-			num += 50f;
-			this.ground1.transform.position = new Vector3(num, 0f, 0f);
-			this.ground2.transform.position = new Vector3(num + 100f, 0f, 0f);
+			float groundX = Mathf.Floor(Motorcycle_Controller.Instance.vehiclePos / 100f) * 100f;
+			groundX += 50f;
+			this.ground1.transform.position = new Vector3(groundX, 0f, 0f);
+			this.ground2.transform.position = new Vector3(groundX + 100f, 0f, 0f);
 		}
 	}
 
@@ -123,11 +123,11 @@ public class Wrapper : MonoBehaviour
 		{
 			for (int i = list.Count - 1; i > -1; i--)
 			{
-				cObject cObject = list[i];
-				if (cObject != null)
+				cObject item = list[i];
+				if (item != null)
 				{
-					cObject.flagged = true;
-					PoolManager.killGameObject(cObject.gameObject, false);
+					item.flagged = true;
+					PoolManager.killGameObject(item.gameObject, false);
 					list.RemoveAt(i);
 				}
 				else
@@ -171,18 +171,18 @@ public class Wrapper : MonoBehaviour
 					// integer -2 to 1 (int Range excludes the upper bound).
 					for (int i = 0; i < 8; i++)
 					{
-						string text = sources[UnityEngine.Random.Range(0, sources.Length)];
+						string source = sources[UnityEngine.Random.Range(0, sources.Length)];
 						// The slot right after a "steelbarlong" stays empty, yet a new type is
 						// still drawn for it.
 						if (!Wrapper.last_was_long)
 						{
-							GameObject gameObject = PoolManager.make(text);
-							float num = UnityEngine.Random.Range(-2, 2);
-							gameObject.transform.position = new Vector3(inPos + i * 12.5f + 20f + num, gameObject.transform.position.y, 0f);
-							gameObject.GetComponent<cObject>().flagged = false;
-							Wrapper.registerObject(gameObject.GetComponent<cObject>());
+							GameObject spawned = PoolManager.make(source);
+							float offset = UnityEngine.Random.Range(-2, 2);
+							spawned.transform.position = new Vector3(inPos + i * 12.5f + 20f + offset, spawned.transform.position.y, 0f);
+							spawned.GetComponent<cObject>().flagged = false;
+							Wrapper.registerObject(spawned.GetComponent<cObject>());
 						}
-						if (text == "steelbarlong")
+						if (source == "steelbarlong")
 						{
 							Wrapper.last_was_long = true;
 						}
