@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using ArabicSupport;
 using UnityEngine;
 
@@ -24,7 +23,7 @@ public class SetBriefText : MonoBehaviour
 	{
 		SetBriefText.Instance = this;
 		// Dividing by 0.85 makes this wider than the screen.
-		this.BriefWidth = Mathf.RoundToInt((float)Screen.width / 0.85f);
+		this.BriefWidth = Mathf.RoundToInt(Screen.width / 0.85f);
 		this.BriefDescription.text = string.Empty;
 	}
 
@@ -44,19 +43,18 @@ public class SetBriefText : MonoBehaviour
 		// ProcessText fills processedText with NGUI's wrapped lines; Arabic is reshaped per line
 		// afterwards so the wrapping stays.
 		this.BriefDescription.ProcessText();
-		string text = string.Empty;
-		string[] array = this.BriefDescription.processedText.Split(new string[] { "\n" }, StringSplitOptions.None);
-		foreach (string text2 in array)
+		string shownText = string.Empty;
+		foreach (string line in this.BriefDescription.processedText.Split(new string[] { "\n" }, StringSplitOptions.None))
 		{
-			string text3 = text2;
+			string shownLine = line;
 			if (FPLocalization.Instance.ISOLanguage == "ar")
 			{
-				text3 = ArabicFixer.Fix(text2, true, true);
+				shownLine = ArabicFixer.Fix(line, true, true);
 			}
 			// Each line gets a trailing "\n", including the last.
-			text = text + text3 + "\n";
+			shownText = shownText + shownLine + "\n";
 		}
-		this.BriefDescription.text = text;
+		this.BriefDescription.text = shownText;
 		this.PrepareTyper();
 	}
 
