@@ -10,9 +10,8 @@ public class Fix3dTextCS : MonoBehaviour
 	public bool hinduNumbers = true;
 	private void Start()
 	{
-		TextMesh component = gameObject.GetComponent<TextMesh>();
 		// Runs once in Start, so later edits to text or the flags are not reapplied.
-		component.text = ArabicFixer.Fix(this.text, this.tashkeel, this.hinduNumbers);
+		gameObject.GetComponent<TextMesh>().text = ArabicFixer.Fix(this.text, this.tashkeel, this.hinduNumbers);
 	}
 
 	private void Update()

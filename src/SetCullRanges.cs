@@ -29,8 +29,8 @@ public class SetCullRanges : MonoBehaviour
 			Debug.Log("No camera set for SetCullRanges.cs!", base.gameObject);
 			return;
 		}
-		float[] array = new float[32];
-		array[LayerMask.NameToLayer("Default")] = (float)CullRangeAmount;
-		this.SelfCamera.layerCullDistances = array;
+		float[] distances = new float[32];
+		distances[LayerMask.NameToLayer("Default")] = CullRangeAmount;
+		this.SelfCamera.layerCullDistances = distances;
 	}
 }

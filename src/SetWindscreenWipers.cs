@@ -27,26 +27,26 @@ public class SetWindscreenWipers : MonoBehaviour
 			this.CurMode = ForceSetMode;
 		}
 		// Each mode turns the dial another 90 degrees.
-		this.WiperDial.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, (float)this.CurMode * 90f));
+		this.WiperDial.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, this.CurMode * 90f));
 	}
 
 	private void UpdateWiperSpeed()
 	{
-		float num = 0f;
-		float num2 = 0f;
+		float rotationSpeed = 0f;
+		float interval = 0f;
 		// Modes other than 0 and 1, possible through ForceSetMode, fall through with both speeds
 		// 0.
 		switch (this.CurMode)
 		{
 		case 0:
-			num = 1.5f;
-			num2 = 0f;
+			rotationSpeed = 1.5f;
+			interval = 0f;
 			break;
 		case 1:
-			num = 1.5f;
-			num2 = 3f;
+			rotationSpeed = 1.5f;
+			interval = 3f;
 			break;
 		}
-		WindscreenWiperManager.Instance.SetWiperSpeed(num, num2);
+		WindscreenWiperManager.Instance.SetWiperSpeed(rotationSpeed, interval);
 	}
 }
