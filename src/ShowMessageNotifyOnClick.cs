@@ -8,6 +8,6 @@ public class ShowMessageNotifyOnClick : MonoBehaviour
 	private void OnClick()
 	{
 		// An empty Title or Message is passed on as empty rather than looked up.
-		MessagePop.Instance.DisplayMessage((!(this.Title != string.Empty)) ? string.Empty : FPLocalization.Instance.GetTS(this.Title), (!(this.Message != string.Empty)) ? string.Empty : FPLocalization.Instance.GetTS(this.Message));
+		MessagePop.Instance.DisplayMessage((this.Title == string.Empty) ? string.Empty : FPLocalization.Instance.GetTS(this.Title), (this.Message == string.Empty) ? string.Empty : FPLocalization.Instance.GetTS(this.Message));
 	}
 }
