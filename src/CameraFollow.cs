@@ -99,11 +99,11 @@ public class CameraFollow : MonoBehaviour
 
         // Menu mode overrides everything. Outside third person, the camera sits at the
         // first-person point.
-        Vector3 posi = isMenuMode ? CameraMenuPosition : isThirdPerson ? PlaneTPos : CameraPlaneFirstPersonPosition.position;
+        Vector3 TargetPos = isMenuMode ? CameraMenuPosition : isThirdPerson ? PlaneTPos : CameraPlaneFirstPersonPosition.position;
         // Example: a speed of 5 with a 0.02 s step closes 10% of the gap each step.
         SelfRigidbody.MovePosition((PositionLerp) ? Vector3.Lerp(transform.position,
-                                                                                 posi,
-                                                                                 PositionLerpSpeed * Time.fixedDeltaTime) : posi);
+                                                                                 TargetPos,
+                                                                                 PositionLerpSpeed * Time.fixedDeltaTime) : TargetPos);
 
         if (isThirdPerson && CameraLookAt != null)
         {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class Coin : MonoBehaviour {	
-	private Transform myChild;	
+	private Transform myTransform;	
 	private Vector3 startPos;
 	
 	private float tVal;
@@ -10,7 +10,7 @@ public class Coin : MonoBehaviour {
 	void Awake()
 	{		
 		startPos = new Vector3(transform.localPosition.x, transform.localPosition.y, transform.localPosition.z);
-		myChild = transform;		
+		myTransform = transform;		
 	}
 
     // Update is called once per frame
@@ -21,8 +21,8 @@ public class Coin : MonoBehaviour {
         // Spins 120 degrees per second.
         bVal = Mathf.Sin(tVal * 3) * 0.05f;
 
-        myChild.localPosition = startPos + new Vector3(0, bVal, 0);
+        myTransform.localPosition = startPos + new Vector3(0, bVal, 0);
 
-        myChild.localEulerAngles = new Vector3(-90, tVal * 120, 0);
+        myTransform.localEulerAngles = new Vector3(-90, tVal * 120, 0);
     }
 }

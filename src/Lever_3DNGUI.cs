@@ -80,10 +80,10 @@ public class Lever_3DNGUI : MonoBehaviour {
 
 		// The collider's vertical span in screen pixels maps to MoveDistance+0.05 lever units.
 		// With a 200 px span, a 20 px drag moves the lever 0.02.
-		Vector3 TopLeever = UI3DCamera.WorldToScreenPoint(new Vector3(0, collider.bounds.max.y, 0));
-		Vector3 BottomLeever = UI3DCamera.WorldToScreenPoint(new Vector3(0, collider.bounds.min.y, 0));
+		Vector3 TopLever = UI3DCamera.WorldToScreenPoint(new Vector3(0, collider.bounds.max.y, 0));
+		Vector3 BottomLever = UI3DCamera.WorldToScreenPoint(new Vector3(0, collider.bounds.min.y, 0));
 		
-		CurPos += new Vector2(0, Movement.y * ((MoveDistance+.05f)  / (TopLeever.y - BottomLeever.y)));
+		CurPos += new Vector2(0, Movement.y * ((MoveDistance+.05f)  / (TopLever.y - BottomLever.y)));
 
 		SetPosition(CurPos);
 	}

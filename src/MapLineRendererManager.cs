@@ -31,10 +31,10 @@ public class MapLineRendererManager : MonoBehaviour {
 	
 	void Update () {
 		
-		Vector3 PlayerThreeFlatPosition = transform.position;
-		PlayerThreeFlatPosition.y = 0;
+		Vector3 FlatPosition = transform.position;
+		FlatPosition.y = 0;
 		
-		if(FlightPositions.Count <= 0 || Vector3.Distance(PlayerThreeFlatPosition, FlightPositions[0]) >= PointSpacing) {
+		if(FlightPositions.Count <= 0 || Vector3.Distance(FlatPosition, FlightPositions[0]) >= PointSpacing) {
 			// When DecayLimit changes at runtime, points from index DecayLimit - 1 on are dropped
 			// before the next insert.
 			if(DecayLimit != CachedDecayLimit) {

@@ -38,19 +38,19 @@ public class MovingWater : MonoBehaviour {
 		
 		// Amplitudes are divided by local scale so the drift looks the same at any scale.
 		// Amplitude 0.06 on scale 2 moves the offset by up to 0.03. X uses sine and y uses cosine.
-		Vector2 OriginalVector = new Vector2((Mathf.Sin(Timer * SinePeriodXY.x) * (SineAmplitudeXY.x / transform.localScale.x) + SineOffsetXY.x), (Mathf.Cos(Timer * SinePeriodXY.y) * (SineAmplitudeXY.y / transform.localScale.y) + SineOffsetXY.y));
+		Vector2 TextureOffset = new Vector2((Mathf.Sin(Timer * SinePeriodXY.x) * (SineAmplitudeXY.x / transform.localScale.x) + SineOffsetXY.x), (Mathf.Cos(Timer * SinePeriodXY.y) * (SineAmplitudeXY.y / transform.localScale.y) + SineOffsetXY.y));
 		
 		if(UseSecondSineWave) {
 			// A second wave with other periods is added so the motion repeats less visibly.
-			OriginalVector = new Vector2(OriginalVector.x + (Mathf.Sin(Timer * SinePeriodXY2.x) * (SineAmplitudeXY2.x / transform.localScale.x) + SineOffsetXY2.x), OriginalVector.y + (Mathf.Cos(Timer * SinePeriodXY2.y) * (SineAmplitudeXY2.y / transform.localScale.y) + SineOffsetXY2.y));
+			TextureOffset = new Vector2(TextureOffset.x + (Mathf.Sin(Timer * SinePeriodXY2.x) * (SineAmplitudeXY2.x / transform.localScale.x) + SineOffsetXY2.x), TextureOffset.y + (Mathf.Cos(Timer * SinePeriodXY2.y) * (SineAmplitudeXY2.y / transform.localScale.y) + SineOffsetXY2.y));
 		}
 		
-		SelfMaterial.mainTextureOffset = new Vector2(OriginalVector.x, OriginalVector.y);
+		SelfMaterial.mainTextureOffset = new Vector2(TextureOffset.x, TextureOffset.y);
 		
 		if(ChangeTransparency) {
 			// With the defaults, alpha swings between 0.526 and 0.674.
-			float Abba = (Mathf.Sin(Timer * TransparencyPeriod) * TransparencyAmplitude) + TransparencyOffset;
-			SelfColor.a = Abba;
+			float Alpha = (Mathf.Sin(Timer * TransparencyPeriod) * TransparencyAmplitude) + TransparencyOffset;
+			SelfColor.a = Alpha;
 			SelfMaterial.color = SelfColor;
 		}
 	}

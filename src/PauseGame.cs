@@ -40,7 +40,7 @@ public class PauseGame : MonoBehaviour {
 	/// When not yet paused, a living player gets the pause overlay; a press while already paused
 	/// adds the close prompt.
 	/// </summary>
-	void UpdateAndroidBAckButton () 
+	void UpdateAndroidBackButton () 
 	{
 		if (Input.GetKeyDown(KeyCode.Escape)) 
 		{
@@ -141,7 +141,7 @@ public class PauseGame : MonoBehaviour {
 	void Update () 
 	{		
 		
-		UpdateAndroidBAckButton ();
+		UpdateAndroidBackButton ();
 			
 	}
 	

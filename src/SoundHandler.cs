@@ -168,16 +168,16 @@ public class SoundHandler : MonoBehaviour {
 		if (sources == null && self!=null) self.doAddClips();
 		
 		if (sources != null) {
-			foreach (AudioSource damageSound in sources) {
-				if (damageSound != null && inClip!=null && damageSound.clip == inClip) {
-					damageSound.pitch = pitch;
+			foreach (AudioSource sound in sources) {
+				if (sound != null && inClip!=null && sound.clip == inClip) {
+					sound.pitch = pitch;
 					if (doLoop) {
-						damageSound.loop = true;
+						sound.loop = true;
 					}
 					if (doPlay) {
-						damageSound.Play();
+						sound.Play();
 					} else {
-						damageSound.Stop();
+						sound.Stop();
 					}
 				}
 			}
@@ -196,10 +196,10 @@ public class SoundHandler : MonoBehaviour {
 		}
 		
 		if (sources != null) {
-			foreach (AudioSource damageSound in sources) {
-				if (damageSound != null && inClip!=null && damageSound.clip == inClip) {
-					damageSound.pitch = pitch;
-					damageSound.volume = volume;
+			foreach (AudioSource sound in sources) {
+				if (sound != null && inClip!=null && sound.clip == inClip) {
+					sound.pitch = pitch;
+					sound.volume = volume;
 				}
 			}
 		}

@@ -18,14 +18,14 @@ public class SubText : MonoBehaviour {
 
 		
 		// make subtext
-		GameObject	foo = new GameObject("sub");
+		GameObject	subObject = new GameObject("sub");
 		// Shadow copies the main label's transform and parent so both move together.
-		foo.transform.localPosition = transform.localPosition;
-		foo.transform.localScale = transform.localScale;
+		subObject.transform.localPosition = transform.localPosition;
+		subObject.transform.localScale = transform.localScale;
 		if(transform.parent != null)
-			foo.transform.SetParent(transform.parent, false);
+			subObject.transform.SetParent(transform.parent, false);
 		
-		text_sub = foo.AddComponent<GUIText>();
+		text_sub = subObject.AddComponent<GUIText>();
 
 		// match props
 		text_sub.text = text_main.text;
