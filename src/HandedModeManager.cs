@@ -43,11 +43,11 @@ public class HandedModeManager : MonoBehaviour {
 			
 			// Anchors swap sides and mirror, e.g. left 0.1 and right 0.3 become left 0.7 and right
 			// 0.9.
-			float OldRight = Widget.leftAnchor.relative;
-			float OldLeft = Widget.rightAnchor.relative;
+			float OldLeft = Widget.leftAnchor.relative;
+			float OldRight = Widget.rightAnchor.relative;
 
-			Widget.leftAnchor.relative = Mathf.InverseLerp(1f, 0f, OldLeft);
-			Widget.rightAnchor.relative = Mathf.InverseLerp(1f, 0f, OldRight);
+			Widget.leftAnchor.relative = Mathf.InverseLerp(1f, 0f, OldRight);
+			Widget.rightAnchor.relative = Mathf.InverseLerp(1f, 0f, OldLeft);
 
 			Widget.UpdateAnchors();
 
