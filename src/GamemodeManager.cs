@@ -311,7 +311,7 @@ public class GamemodeManager : MonoBehaviour {
 		if(GoogleAnalytics.Instance != null)
 			GoogleAnalytics.Instance.LogEvent("Level Passed", "Gamemode " + CurrentGamemode, "Level " + CurrentLevel, 0); //Stupid int64
 		
-		string resaon = string.Empty;
+		string reason = string.Empty;
 		
 		//--
 		int stars = 0;
@@ -323,23 +323,23 @@ public class GamemodeManager : MonoBehaviour {
 		if(Persistent.Instance.HasGotAllLoops()) {
 			stars++; //collect all loop points
 		} else
-			resaon += FPLocalization.Instance.GetTS("missComplete") + " ";
+			reason += FPLocalization.Instance.GetTS("missComplete") + " ";
 		
 		if(ModeInfo[CurrentGamemode].PlaneType == 1) {
 			if(Motorcycle_Controller.Instance.timeLeft > 0f) {
 				stars++;
 			} else
-				resaon += FPLocalization.Instance.GetTS("lateComplete") + " ";
+				reason += FPLocalization.Instance.GetTS("lateComplete") + " ";
 		} else if(ModeInfo[CurrentGamemode].PlaneType == 2) {
 			if(Cockpit_PlaneScript.Instance.timeLeft > 0f) {
 				stars++;
 			}
 		}
 		
-		if(string.IsNullOrEmpty(resaon))
-			resaon = FPLocalization.Instance.GetTS("fullComplete");
+		if(string.IsNullOrEmpty(reason))
+			reason = FPLocalization.Instance.GetTS("fullComplete");
 		
-		PassRewardScreen.Instance.SetReward(stars, resaon);
+		PassRewardScreen.Instance.SetReward(stars, reason);
 		
 		// The save slot is CurrentLevel-1, because levels are stored from 0.
 		StarManager.Instance.UpdateStarRating(CurrentGamemode, (CurrentLevel - 1), stars);
@@ -347,11 +347,11 @@ public class GamemodeManager : MonoBehaviour {
 		TopStatsManager.Instance.UpdateStats();
 		
 		//show stars
-		int Trophies_Needed_CurMode = StarManager.Instance.TotalCollectedStarCountMode[CurrentGamemode];
+		int AllStarsCurMode = StarManager.Instance.TotalCollectedStarCountMode[CurrentGamemode];
 		
-		Debug.Log("GamemodeManager: LevelComplete: in cur mode allStars =" + Trophies_Needed_CurMode);
+		Debug.Log("GamemodeManager: LevelComplete: in cur mode allStars =" + AllStarsCurMode);
 		
-		LevelPassedWnd.Instance.SetCurrentStars(Trophies_Needed_CurMode);
+		LevelPassedWnd.Instance.SetCurrentStars(AllStarsCurMode);
 		
 	}
 	
@@ -393,19 +393,19 @@ public class GamemodeManager : MonoBehaviour {
 	}
 	
 	public string GetModeStarsRequired(int ModeID) {
-		string stx = string.Empty;
+		string ModeName = string.Empty;
 		
 		switch(ModeID) {
 			case 1:
-				stx = "gamemodeOriginal";
+				ModeName = "gamemodeOriginal";
 				break;
 			
 			case 3:
-				stx = "gamemodeCockpitChaos";
+				ModeName = "gamemodeCockpitChaos";
 				break;
 		}
 		
-		return stx;
+		return ModeName;
 	}
 	
 	/// <summary>
