@@ -239,13 +239,13 @@ public class Cockpit_PlaneScript : MonoBehaviour {
         fallingSpeed = 0;
         foreach (WheelCollider curWheel in wheels)
         {
-            WheelHit whitInfo;
-            curWheel.GetGroundHit(out whitInfo);
+            WheelHit wheelHit;
+            curWheel.GetGroundHit(out wheelHit);
             // The force from a wheel with no collider in its hit data is ignored, so airborne
             // wheels contribute nothing.
-            if (whitInfo.force > fallingSpeed && whitInfo.collider)
+            if (wheelHit.force > fallingSpeed && wheelHit.collider)
             {
-                fallingSpeed = whitInfo.force;
+                fallingSpeed = wheelHit.force;
             }
         }
 
@@ -302,22 +302,22 @@ public class Cockpit_PlaneScript : MonoBehaviour {
         if (TimeSinceLastTopUpdate >= 0.1f || forceUpdate)
         {
             TimeSinceLastTopUpdate = 0;
-            string lapNumText = string.Empty;
+            string timerText = string.Empty;
 
             if (GamemodeManager.Instance.CurrentGamemode == (int)Gamemode._Modes.CLASSIC || GamemodeManager.Instance.CurrentGamemode == (int)Gamemode._Modes.ADVENTURE || GamemodeManager.Instance.CurrentGamemode == (int)Gamemode._Modes.MULTI)
             {
 				if (timeAllowed > 0 && timeLeft > 0)
 				{
-					lapNumText += " Time: " + Mathf.RoundToInt(timeLeft).ToString() + "s";
+					timerText += " Time: " + Mathf.RoundToInt(timeLeft).ToString() + "s";
 				}
 				else
 				{
-					lapNumText += " Overtime!";
+					timerText += " Overtime!";
 				}
 			}
 			else
 			{
-				lapNumText += " Endless mode!";
+				timerText += " Endless mode!";
 			}
 
         }
@@ -929,7 +929,7 @@ public class Cockpit_PlaneScript : MonoBehaviour {
     {
         if (isControllable && !BodyTrigger.Instance.finished && !crashed)
         {
-            bool postGroundState = onGround;
+            bool wasOnGround = onGround;
             // A change in wheel contact must persist for 0.5 s of physics time before onGround
             // flips. This keeps bounces from firing touchdown and liftoff sounds or resetting the
             // hint timers.
@@ -947,13 +947,13 @@ public class Cockpit_PlaneScript : MonoBehaviour {
                 GroundStateCooldown = 0.5f;
             }
 
-            // postGroundState holds the value from before the debounce, so touchdown and liftoff
+            // wasOnGround holds the value from before the debounce, so touchdown and liftoff
             // fire once on the step the state actually changes.
-            if (onGround && !postGroundState)
+            if (onGround && !wasOnGround)
             {
                 OnGroundTouchdown();
             }
-            else if (postGroundState && !onGround)
+            else if (wasOnGround && !onGround)
             {
                 OnGroundLiftoff();
             }
@@ -1374,7 +1374,7 @@ public class Cockpit_PlaneScript : MonoBehaviour {
         bool downPitch = false;
         bool upPitch = false;
         bool leftRoll = false;
-        bool rightYaw = false;
+        bool rightRoll = false;
 
 
         // This assumes at least three wheels whenever the list is not empty; index 2 has its steer
@@ -1422,7 +1422,7 @@ public class Cockpit_PlaneScript : MonoBehaviour {
             {
                 Vector3 changeTarg;
 
-                rightYaw = true;
+                rightRoll = true;
                 if (!onGround)
                 {
                     changeTarg = body.angularVelocity + (Quaternion.identity * (body.transform.forward * -rollFactor * ControlManager.Instance.HorzAmount));
@@ -1484,7 +1484,7 @@ public class Cockpit_PlaneScript : MonoBehaviour {
                 }
             }
 
-            if (!leftRoll && !rightYaw)
+            if (!leftRoll && !rightRoll)
             {
                 float rot = getRollDegrees();
                 float percent = forwardSpeed / maxSpeed;

@@ -490,18 +490,18 @@ public class Motorcycle_Controller : MonoBehaviour
 			TimeSinceLastTopUpdate = 0;
 			
 			
-			string adrText = string.Empty;
+			string topText = string.Empty;
 			
 			if(GamemodeManager.Instance.ModeInfo[GamemodeManager.Instance.CurrentGamemode].TotalLevels == 1)
 			{
-				adrText = adrText + FPLocalization.Instance.GetTS("btnFreePlay") + "!";
+				topText = topText + FPLocalization.Instance.GetTS("btnFreePlay") + "!";
 			}
 			else
 			{
 				string PointsEarned = FPLocalization.Instance.LocalizedNumbers(Persistent.Instance.CurrentLoopID);
 				string TargetPoints = FPLocalization.Instance.LocalizedNumbers(Persistent.Instance.HighestLoopID);
 				
-				adrText = adrText + FPLocalization.Instance.GetTS("pointsText") + ": " + PointsEarned + "/" + TargetPoints + " -";
+				topText = topText + FPLocalization.Instance.GetTS("pointsText") + ": " + PointsEarned + "/" + TargetPoints + " -";
 				
 				// Once timeLeft reaches zero the text switches to overtime.
 				if(timeAllowed > 0 && timeLeft > 0)
@@ -513,7 +513,7 @@ public class Motorcycle_Controller : MonoBehaviour
 					
 					string TimeRemaining = FPLocalization.Instance.LocalizedNumbers(Mathf.RoundToInt(timeLeft));
 							
-					adrText = adrText + " " + FPLocalization.Instance.GetTS("timeText") + ": " + TimeRemaining + ((FPLocalization.Instance.SelectedFontID == 0
+					topText = topText + " " + FPLocalization.Instance.GetTS("timeText") + ": " + TimeRemaining + ((FPLocalization.Instance.SelectedFontID == 0
 							&& FPLocalization.Instance.ISOLanguage != "ja"
 							&& FPLocalization.Instance.ISOLanguage != "zh"
 							&& FPLocalization.Instance.ISOLanguage != "ar"
@@ -521,12 +521,12 @@ public class Motorcycle_Controller : MonoBehaviour
 				}
 				else
 				{
-					adrText = adrText + " " + FPLocalization.Instance.GetTS("overtime");
+					topText = topText + " " + FPLocalization.Instance.GetTS("overtime");
 				}
 			}
 			
 			// SET ALTITUDE
-			adrText += " - ";
+			topText += " - ";
 			
 			// Altitude is shown multiplied by 10 and rounded. Example: 3.46 becomes 35.
 			int AltInt = Mathf.RoundToInt(PrevAltitude * 10);
@@ -534,16 +534,16 @@ public class Motorcycle_Controller : MonoBehaviour
 			
 			if(FPLocalization.Instance.ISOLanguage != "ar")
 			{
-				adrText += FPLocalization.Instance.GetTS("altitudeText") + ": " + altText;
+				topText += FPLocalization.Instance.GetTS("altitudeText") + ": " + altText;
 			}
 			else
 			{
-				adrText +=  altText + " : " + FPLocalization.Instance.GetTS("altitudeText");
+				topText +=  altText + " : " + FPLocalization.Instance.GetTS("altitudeText");
 			}
 			
 			if(IngameTopText.Instance != null)
 			{
-				IngameTopText.Instance.SetText(adrText);
+				IngameTopText.Instance.SetText(topText);
 			}
 		}
 	}
@@ -698,15 +698,15 @@ public class Motorcycle_Controller : MonoBehaviour
 				{
 				// Previous grounded state is kept to fire touchdown and liftoff events only on a
 				// change.
-				bool tempOnGround = onGround;
+				bool wasOnGround = onGround;
 				
 				onGround = CheckPlaneGrounded();
 				
-				if(onGround && !tempOnGround)
+				if(onGround && !wasOnGround)
 				{
 					OnGroundTouchdown();
 				}
-				else if(tempOnGround && !onGround)
+				else if(wasOnGround && !onGround)
 				{
 					OnGroundLiftoff();
 				}
@@ -1151,10 +1151,10 @@ public class Motorcycle_Controller : MonoBehaviour
 			}
 			if(MidFolds.Count > 0)
 			{
-				foreach (GameObject leftFold in MidFolds) 
+				foreach (GameObject midFold in MidFolds) 
 				{
-					leftFold.transform.localEulerAngles = new Vector3(0, 0, FoldCurrent);
-					leftFold.transform.localScale = newScale;
+					midFold.transform.localEulerAngles = new Vector3(0, 0, FoldCurrent);
+					midFold.transform.localScale = newScale;
 				}
 			}
 			if(RightFolds.Count > 0)
@@ -1203,9 +1203,9 @@ public class Motorcycle_Controller : MonoBehaviour
 		{
 			if(LeftWingFlaps.Count > 0)
 			{
-				foreach (GameObject RightWingFlap in LeftWingFlaps) 
+				foreach (GameObject LeftWingFlap in LeftWingFlaps) 
 				{
-					RightWingFlap.transform.localEulerAngles = new Vector3(WingFlapCurrent, RightWingFlap.transform.localEulerAngles.y, RightWingFlap.transform.localEulerAngles.z);
+					LeftWingFlap.transform.localEulerAngles = new Vector3(WingFlapCurrent, LeftWingFlap.transform.localEulerAngles.y, LeftWingFlap.transform.localEulerAngles.z);
 				}
 			}
 			if(RightWingFlaps.Count > 0)
@@ -1376,9 +1376,9 @@ public class Motorcycle_Controller : MonoBehaviour
 		// with engine and stays low at idle. Example: 0.8 gives 0.41; 0.9 gives 0.66, capped to
 		// 0.45.
 		float Power = Mathf.Clamp(enginePercent * enginePercent * enginePercent * enginePercent, 0f, 0.45f);
-		float val1 = ((Persistent.Instance.isAccelerometerControls ? 1f : 1f) * 0.1f) * Power;
-		float val2 = ((Persistent.Instance.isAccelerometerControls ? 1.5f : 1.5f) * 0.1f) * Power;
-		float val3  = ((Persistent.Instance.isAccelerometerControls ? 1.5f : 1f) * 0.1f) * Power;
+		float yawPower = ((Persistent.Instance.isAccelerometerControls ? 1f : 1f) * 0.1f) * Power;
+		float rollPower = ((Persistent.Instance.isAccelerometerControls ? 1.5f : 1.5f) * 0.1f) * Power;
+		float pitchPower  = ((Persistent.Instance.isAccelerometerControls ? 1.5f : 1f) * 0.1f) * Power;
 			
 		if(!onGround || !BodyTrigger.Instance.finished)
 		{
@@ -1395,12 +1395,12 @@ public class Motorcycle_Controller : MonoBehaviour
 				{
 					if(validRoll(false))
 					{
-						body.angularVelocity += Quaternion.identity * (body.transform.forward * val2 * ControlManager.Instance.HorzAmount);
+						body.angularVelocity += Quaternion.identity * (body.transform.forward * rollPower * ControlManager.Instance.HorzAmount);
 					}
-					body.angularVelocity += Quaternion.identity * (body.transform.right * -val3 * 0.1f * ControlManager.Instance.HorzAmount);
+					body.angularVelocity += Quaternion.identity * (body.transform.right * -pitchPower * 0.1f * ControlManager.Instance.HorzAmount);
 					if(validYaw())
 					{
-						body.angularVelocity += Quaternion.identity * (Vector3.up * -val1 * ControlManager.Instance.HorzAmount);
+						body.angularVelocity += Quaternion.identity * (Vector3.up * -yawPower * ControlManager.Instance.HorzAmount);
 					}
 				}
 				else
@@ -1417,12 +1417,12 @@ public class Motorcycle_Controller : MonoBehaviour
 				{
 					if(validRoll(true))
 					{
-						body.angularVelocity += Quaternion.identity * (body.transform.forward * -val2 * ControlManager.Instance.HorzAmount);
+						body.angularVelocity += Quaternion.identity * (body.transform.forward * -rollPower * ControlManager.Instance.HorzAmount);
 					}
-					body.angularVelocity += Quaternion.identity * (body.transform.right * -val3 * 0.1f * ControlManager.Instance.HorzAmount);
+					body.angularVelocity += Quaternion.identity * (body.transform.right * -pitchPower * 0.1f * ControlManager.Instance.HorzAmount);
 					if(validYaw())
 					{
-						body.angularVelocity += Quaternion.identity * (Vector3.up * val1 * ControlManager.Instance.HorzAmount);
+						body.angularVelocity += Quaternion.identity * (Vector3.up * yawPower * ControlManager.Instance.HorzAmount);
 					}
 				}
 				else
@@ -1435,7 +1435,7 @@ public class Motorcycle_Controller : MonoBehaviour
 			{
 				if(getPitchDegrees() < 35) 
 				{
-					body.angularVelocity += Quaternion.identity * (body.transform.right * val3 * ControlManager.Instance.VertAmount);
+					body.angularVelocity += Quaternion.identity * (body.transform.right * pitchPower * ControlManager.Instance.VertAmount);
 				}
 			}
 			if (ControlManager.Instance.DownPressed)
@@ -1444,7 +1444,7 @@ public class Motorcycle_Controller : MonoBehaviour
 				// speed no further pitch down is allowed past level.
 				if(getPitchDegrees() > -35f * (forwardSpeed / maxSpeed)) 
 				{
-					body.angularVelocity += Quaternion.identity * (body.transform.right * -val3 * ControlManager.Instance.VertAmount);
+					body.angularVelocity += Quaternion.identity * (body.transform.right * -pitchPower * ControlManager.Instance.VertAmount);
 				}
 			}
 			// With no input the plane rights itself toward level; small errors under 0.2 of a
