@@ -88,7 +88,7 @@ public class ButtonManager : MonoBehaviour
 			{
 				// Integer Random.Range excludes the upper bound, giving 1 to 4, one per
 				// announcement clip.
-				this.ComsRandNum = Mathf.RoundToInt((float)UnityEngine.Random.Range(1, 5));
+				this.ComsRandNum = Mathf.RoundToInt(UnityEngine.Random.Range(1, 5));
 			}
 			// On release the number picked at press is reused, so the same announcement clip gets
 			// State false.

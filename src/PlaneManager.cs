@@ -279,7 +279,7 @@ public class PlaneManager : MonoBehaviour
                 {
                     // XOR with the repeating key undoes the same XOR applied on save, at the same
                     // positions because the string length is unchanged.
-                    Decrypt[(int)(i * IterationSkip)] = (char)(SecureData[(int)(i * IterationSkip)] ^ this.EncryptionKey[(int)(i * IterationSkip) % this.EncryptionKey.Length]);
+                    Decrypt[i * IterationSkip] = (char)(SecureData[i * IterationSkip] ^ this.EncryptionKey[i * IterationSkip % this.EncryptionKey.Length]);
                 }
 
                 if (Decrypt.ToString() != string.Empty)
@@ -366,7 +366,7 @@ public class PlaneManager : MonoBehaviour
 
             for (int i = 0; i < IterationMax; i++)
             {
-                Encrypt[(int)(i * IterationSkip)] = (char)(SecureData[(int)(i * IterationSkip)] ^ this.EncryptionKey[(int)(i * IterationSkip) % this.EncryptionKey.Length]);
+                Encrypt[i * IterationSkip] = (char)(SecureData[i * IterationSkip] ^ this.EncryptionKey[i * IterationSkip % this.EncryptionKey.Length]);
             }
 
             string EscapedSaveString = Encrypt.ToString();

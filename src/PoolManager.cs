@@ -154,7 +154,7 @@ public class PoolManager : MonoBehaviour
 		if (!disableMe)
 		{
 			// Name is a Resources path; the prefab must exist under a Resources folder.
-			return (GameObject)Instantiate(Resources.Load(inString, typeof(GameObject))) as GameObject;
+			return (GameObject)Instantiate(Resources.Load(inString, typeof(GameObject)));
 		}
 		
 		GameObject noObj = new GameObject("PoolManager is Disabled");

@@ -26,7 +26,7 @@ public class SetFontAwake : MonoBehaviour
 		{
 			// The offset scales with Screen.height/800; for example, 0.1 on a 1600-high screen
 			// moves it up 0.2.
-			base.transform.localPosition += new Vector3(0f, this.PushDownVal * ((float)Screen.height / 800f), 0f);
+			base.transform.localPosition += new Vector3(0f, this.PushDownVal * (Screen.height / 800f), 0f);
 		}
 	}
 }
