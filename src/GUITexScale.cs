@@ -32,17 +32,17 @@ public class GUITexScale : MonoBehaviour {
 		float ScaleWidth = Screen.width / PreWidth;
 		float ScaleHeight = Screen.height / PreHeight;
 		
-		Rect OrigRect = SelfTexture.pixelInset;
+		Rect ScaledRect = SelfTexture.pixelInset;
 		
 		// OnlyUseWidth scales both axes by the width factor and OnlyUseHeight by the height
 		// factor; if both are set, width wins. With neither set, each axis uses its own factor.
-		OrigRect.width = OrigWidth * (OnlyUseWidth ? ScaleWidth : OnlyUseHeight ? ScaleHeight : ScaleWidth);
-		OrigRect.height = OrigHeight * (OnlyUseWidth ? ScaleWidth : OnlyUseHeight ? ScaleHeight : ScaleHeight);
+		ScaledRect.width = OrigWidth * (OnlyUseWidth ? ScaleWidth : OnlyUseHeight ? ScaleHeight : ScaleWidth);
+		ScaledRect.height = OrigHeight * (OnlyUseWidth ? ScaleWidth : OnlyUseHeight ? ScaleHeight : ScaleHeight);
 		
-		OrigRect.x = OrigX * (OnlyUseWidth ? ScaleWidth : OnlyUseHeight ? ScaleHeight : ScaleWidth);
-		OrigRect.y = OrigY * (OnlyUseWidth ? ScaleWidth : OnlyUseHeight ? ScaleHeight : ScaleHeight);
+		ScaledRect.x = OrigX * (OnlyUseWidth ? ScaleWidth : OnlyUseHeight ? ScaleHeight : ScaleWidth);
+		ScaledRect.y = OrigY * (OnlyUseWidth ? ScaleWidth : OnlyUseHeight ? ScaleHeight : ScaleHeight);
 		
-		SelfTexture.pixelInset = OrigRect;
+		SelfTexture.pixelInset = ScaledRect;
 		
 	}
 }
